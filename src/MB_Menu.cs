@@ -30,6 +30,7 @@ public class MB_Menu : MonoBehaviour
 
 		public Rect m_position;
 
+		public MB_Menu_Texture					() {}
 		public MB_Menu_Texture					(MB_Menu_Texture val)
 		{
 			m_texture = val.m_texture;
@@ -45,6 +46,7 @@ public class MB_Menu : MonoBehaviour
 
 		public Rect m_position;
 
+		public MB_Menu_Text						() {}
 		public MB_Menu_Text						(MB_Menu_Text val)
 		{
 			m_text = val.m_text;
@@ -163,7 +165,7 @@ public class MB_Menu : MonoBehaviour
 
 	// ----- //
 	
-	public void				SetState							(MB_MenuState state, bool val)
+	public void				SetState							(MB_MenuState state, bool val = false)
 	{
 		// Only records the request and starts a fade to black; the actual switch waits for Update,
 		// so calling this twice before the fade ends keeps only the last state and flag.

@@ -42,6 +42,7 @@ public class MB_Menu_Button
 
 	private AudioSource					m_buttonSound;
 
+	public MB_Menu_Button					() {}
 	public MB_Menu_Button					(MB_Menu_Button val)
 	{
 		m_style = val.m_style;
@@ -68,7 +69,7 @@ public class MB_Menu_Button
 	// FUNCTIONS
 	// ------------------------------------------------------------------ //
 	
-	public bool					GuiButton								(Rect rect, string str, GUIStyle style, bool blocked, GUIStyle styleFont = null, bool styleFirst = false)
+	public bool					GuiButton								(Rect rect, string str, GUIStyle style, bool blocked = false, GUIStyle styleFont = null, bool styleFirst = false)
 	{
 		Texture2D back;
 		Texture2D active;

@@ -218,7 +218,7 @@ public class MB_PersistentData : MonoBehaviour
 	/// <param name="fx">
 	/// Sound or sound fx.
 	/// </param>
-    public void PlaySound(string name, bool fx)
+    public void PlaySound(string name, bool fx = false)
     {
         if (((!fx) && (m_settings.m_sound)) || ((fx) && (m_settings.m_soundFx)))
         {
