@@ -6,24 +6,24 @@ using WheelMove = MB_Wheel.MB_WheelMove;
 using WallType = MB_Wall.MB_WallType;
 using WallMove = MB_Wall.MB_WallMove;
 using BonusType = MB_Bonus.MB_BonusType;
-using MB_Menu_Texture = MB_Menu.MB_Menu_Texture;
 
 /// <summary>
 /// The World_WW_LL scenes: the game, its HUD and results screen, and a level built from the world
-/// and level numbers. Each level is a column of wheels 300 apart, all turning the same way, the
+/// and level numbers. Each level is a column of wheels 280 apart, all turning the same way, the
 /// character on the top of the first. A tap when the character is near the top of its wheel (up
-/// to some 40 degrees either side) jumps it into the lower side of the next wheel, which turns it
+/// to some 25 degrees either side) jumps it into the lower side of the next wheel, which turns it
 /// back up to the top in about 3.6 s. The finish is above the last wheel.
 /// </summary>
 public static class LevelScene
 {
 	// The wheels: MB_Wheel's radius is the mesh width / 2 - 35; the character rides at radius +
 	// m_radiusAdd (120) and its sphere (radius > m_radiusAdd) keeps overlapping the wheel's
-	// trigger: it meets the next wheel's trigger 140 from its centre, 40 above its ride's top.
+	// trigger. It meets the next wheel's trigger (150 from its centre) 10 above its ride's top, so
+	// that a jump lands at about the angle it left (a late tap lands early on the next wheel).
 	public const float WheelRadius = 100.0f;
 	public const float RadiusAdd = 20.0f;
-	public const float CharacterRadius = 40.0f;
-	public const float StepY = 300.0f;
+	public const float CharacterRadius = 50.0f;
+	public const float StepY = 280.0f;
 	public const int WheelSpeed = 50;
 
 	// A jump rises JumpSpeed^2 / (2 Gravity) = 300.
@@ -31,7 +31,7 @@ public static class LevelScene
 	public const float Gravity = 600.0f;
 
 	public const float FinishAbove = 250.0f;
-	public const float WaterBelow = 500.0f;
+	public const float WaterBelow = 400.0f;
 	public const float WaterHeight = 600.0f;
 
 	// The walls: one of the level's type at the right of wheel 2, a moving one at the left of
@@ -80,16 +80,17 @@ public static class LevelScene
 		if (level % 2 == 1)
 			Wall(dataObject.transform, "Wall_02", MovingWallTypeOf(world, level), -WallX, WheelY(2), level % 4 == 1 ? 2 : 3, level % 4 == 1 ? WallMove.MB_WallMoveLoopBack : WallMove.MB_WallMoveLoopContinue);
 
-		// A star between each wheel and the next (taken riding by), the others out at the sides
-		// (taken by a jump sideways); bonuses beside the first gaps, one of each type in turn.
+		// A star between each wheel and the next (taken landing on the next), the others out at the
+		// sides (taken by a jump sideways); bonuses beside the first gaps, on the side where the
+		// character rides up the next wheel, one of each type in turn.
 		for (int s = 0; s < stars; s++)
 		{
 			int gap = s % wheels;
-			float x = (s < wheels) ? 0.0f : ((s % 2 == 0) ? 130.0f : -130.0f);
-			Star(dataObject.transform, s, x, WheelY(gap) + 150.0f);
+			float x = (s < wheels) ? 0.0f : ((s % 2 == 0) ? 150.0f : -150.0f);
+			Star(dataObject.transform, s, x, WheelY(gap) + ((s < wheels) ? 200.0f : 140.0f));
 		}
 		for (int g = 0; g < 4 && g < wheels - 1; g++)
-			Bonus(dataObject.transform, BonusTypeOf(world, level, g), (g % 2 == 0) ? 60.0f : -60.0f, WheelY(g) + 170.0f);
+			Bonus(dataObject.transform, BonusTypeOf(world, level, g), clockwise ? -70.0f : 70.0f, WheelY(g) + 190.0f);
 
 		Water(dataObject.transform, world);
 
@@ -340,21 +341,23 @@ public static class LevelScene
 		{
 			case WheelType.MB_WheelTypeMobile:
 				{
-					// Out from the column and back, or round a triangle.
-					float dx = (i % 4 == 1) ? 60.0f : -60.0f;
+					// Out from the column and back, or round a flat triangle (the wheels are only
+					// 10 further apart than their rides reach).
+					float dx = (i % 4 == 1) ? 50.0f : -50.0f;
 					w.m_translationSpeed = 40;
 					w.m_movingLoop = ((world + level) % 2 == 0) ? WheelMove.MB_WheelMoveLoopBack : WheelMove.MB_WheelMoveLoopContinue;
 					Marker(o.transform, 1, 0.0f, 0.0f);
 					Marker(o.transform, 2, dx, 0.0f);
 					if (w.m_movingLoop == WheelMove.MB_WheelMoveLoopContinue)
-						Marker(o.transform, 3, dx / 2.0f, 60.0f);
+						Marker(o.transform, 3, dx / 2.0f, 5.0f);
 				}
 				break;
 			case WheelType.MB_WheelTypeIndented:
 				{
-					// A landing from straight below (angle 180) is refused.
-					w.m_angleIndentedStart = 160;
-					w.m_angleIndentedEnd = 200;
+					// A landing from straight below (angle 180) is refused: a jump leaning 10 to
+					// 25 degrees lands outside.
+					w.m_angleIndentedStart = 170;
+					w.m_angleIndentedEnd = 190;
 				}
 				break;
 			case WheelType.MB_WheelTypeFragile:
@@ -473,8 +476,9 @@ public static class LevelScene
 		o.AddComponent<Renderer>().material.mainTexture = Make.Texture("Water", 640, 600);
 		MB_Water w = o.AddComponent<MB_Water>();
 		w.m_timerWait = 2;
-		w.m_speedStart = 20 + 5 * world;
-		w.m_speedEnd = 50 + 10 * world;
+		// Slower than the climb (a wheel, 280 high, in some 3.6 s).
+		w.m_speedStart = 30 + 2 * world;
+		w.m_speedEnd = 60 + 3 * world;
 		w.m_timerAccel = 10;
 		// From the water's centre: 300 above its top.
 		w.m_slowY = (int)(WaterHeight / 2.0f) + 300;

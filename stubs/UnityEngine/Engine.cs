@@ -216,6 +216,7 @@ namespace UnityEngine
 			m_levelToLoad = null;
 			m_fixedAccumulator = 0;
 			Time.m_time = 0;
+			GUI.m_drawn.Clear();
 			Random.m_random = new System.Random(0);
 		}
 

@@ -207,6 +207,9 @@ namespace UnityEngine
 					Tuple<Collider, Collider> pair = Tuple.Create(a, b);
 					now.Add(pair);
 					if (!m_contacts.Contains(pair)) messages.Add(Message(a, b, body, normal, true));
+					// A solid contact stops the motion into the surface.
+					float into = Vector3.Dot(body.velocity, normal);
+					if (!a.isTrigger && !b.isTrigger && into > 0) body.velocity -= into * normal;
 				}
 			}
 			foreach (Tuple<Collider, Collider> gone in m_contacts.Where(p => !now.Contains(p)).ToList())

@@ -44,18 +44,21 @@ namespace UnityEngine
 			return new Vector2(x * Screen.width / 640.0f, Screen.height - y * Screen.height / 960.0f);
 		}
 
-		static void Touch(Vector2 position, Vector2 delta, TouchPhase phase)
+		static void Touch(Vector2 position, Vector2 delta, TouchPhase phase, string typed = null)
 		{
 			Input.m_touch = new Touch { position = position, deltaPosition = delta, phase = phase };
+			Input.m_typed = typed;
 			Frame();
 		}
 
 		// A tap at a point of the 640x960 layout (top-left origin): down one frame, up the next.
-		public static void Tap(float x, float y)
+		public static void Tap(float x, float y) { Tap(x, y, null); }
+
+		static void Tap(float x, float y, string typed)
 		{
 			Vector2 p = ScreenPoint(x, y);
 			Touch(p, Vector2.zero, TouchPhase.Began);
-			Touch(p, Vector2.zero, TouchPhase.Ended);
+			Touch(p, Vector2.zero, TouchPhase.Ended, typed);
 		}
 
 		// A drag from a point by (dx, dy) layout units over a few frames, then released.
@@ -73,11 +76,7 @@ namespace UnityEngine
 		}
 
 		// Types text into the text field at that point.
-		public static void Type(float x, float y, string text)
-		{
-			Input.m_typed = text;
-			Tap(x, y);
-		}
+		public static void Type(float x, float y, string text) { Tap(x, y, text); }
 
 		public static string LoadedLevel { get { return Application.loadedLevelName; } }
 

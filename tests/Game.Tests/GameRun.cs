@@ -57,7 +57,7 @@ public sealed class GameRun : IDisposable
 
 	public GuiControl Control(string text)
 	{
-		return Player.Drawn().LastOrDefault(c => c.Text == text || c.Text.StartsWith(text + " ["));
+		return Player.Drawn().LastOrDefault(c => c.Text == text || c.Text.StartsWith(text + " [") || c.Text.EndsWith("[" + text + "]"));
 	}
 
 	public bool Shows(string text) { return Control(text) != null; }
