@@ -109,15 +109,15 @@ namespace UnityEngine
 		// ------------------------------------------------------------------ //
 
 		// Messages are found by name, private ones too, up the class chain.
-		static MethodInfo Message(Type type, string name)
+		static MethodInfo Message(Type type, string name, int parameters = 1)
 		{
-			Tuple<Type, string> key = Tuple.Create(type, name);
+			Tuple<Type, string> key = Tuple.Create(type, name + "/" + parameters);
 			MethodInfo m;
 			if (!m_messages.TryGetValue(key, out m))
 			{
 				for (Type t = type; t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
 					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
+						.FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= parameters);
 				m_messages[key] = m;
 			}
 			return m;
@@ -176,7 +176,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, float> i in b.m_invokes.ToArray())
 			{
 				if (i.Value > Time.time + 1e-4f || !b.m_invokes.Remove(i)) continue;
-				MethodInfo m = Message(b.GetType(), i.Key);
+				// Invoke calls the method without parameters.
+				MethodInfo m = Message(b.GetType(), i.Key, 0);
 				if (m != null) m.Invoke(b, null);
 			}
 		}

@@ -8,13 +8,6 @@ using Xunit;
 // the buttons sharing a texture by their text in the player's language.
 public class MenuTests
 {
-	// Taps the middle of the button drawn with that texture.
-	static void Press(GameRun game, string texture, float settle = 1.0f)
-	{
-		GuiControl c = Player.Drawn().Last(d => d.Kind == "Button" && d.Text.EndsWith("[" + texture + "]"));
-		game.Tap(c.Rect.x + c.Rect.width / 2, c.Rect.y + c.Rect.height / 2, settle);
-	}
-
 	// Steps frames until the screen with that background shows: true if a fade was drawn before
 	// it and still covers its first frame.
 	static bool ThroughFade(string background)
@@ -41,7 +34,7 @@ public class MenuTests
 	static void ToSettings(GameRun game)
 	{
 		ToMain(game);
-		Press(game, "Menu_Main_Settings");
+		game.TapOn("Menu_Main_Settings");
 		Assert.True(game.Shows("Settings_Background"));
 	}
 
@@ -89,10 +82,10 @@ public class MenuTests
 				new[] { "Menu_Main_LeaderBoard", "LeaderBoard_Background", "Button_Back" },
 				new[] { "Menu_Main_Settings", "Settings_Background", "Button_Back" } })
 			{
-				Press(game, s[0], 0.0f);
+				game.TapOn(s[0], 0.0f);
 				Assert.True(ThroughFade(s[1]), s[0]);
 				game.Wait(1.0f);
-				Press(game, s[2]);
+				game.TapOn(s[2]);
 				Assert.True(game.Shows("Menu_Main_Background"), s[1]);
 			}
 		}
@@ -106,16 +99,16 @@ public class MenuTests
 			ToMain(game);
 			Assert.False(game.Shows(" [Menu_Main_Raptr]"));
 
-			Press(game, "Menu_Main_Banner");
-			Press(game, "Menu_Main_Raptr");
-			Press(game, "Menu_Main_FaceBook");
-			Press(game, "Menu_Main_Twitter");
+			game.TapOn("Menu_Main_Banner");
+			game.TapOn("Menu_Main_Raptr");
+			game.TapOn("Menu_Main_FaceBook");
+			game.TapOn("Menu_Main_Twitter");
 			Assert.True(game.Printed("open url " + MB_PersistentData.m_woaRaptr));
 			Assert.True(game.Printed("open url " + MB_PersistentData.m_caltabexFaceBook));
 			Assert.True(game.Printed("open url " + MB_PersistentData.m_caltabexTwitter));
 			Assert.False(game.Shows(" [Menu_Main_GameCenter]"));
 
-			Press(game, "Menu_Main_Banner");
+			game.TapOn("Menu_Main_Banner");
 			Assert.False(game.Shows(" [Menu_Main_Raptr]"));
 			Assert.True(game.Shows("Menu_Main_Background"));
 		}
@@ -132,13 +125,13 @@ public class MenuTests
 			Assert.True(game.Shows("Menu_Main_News_Count"));
 			Assert.True(game.Shows("2"));
 
-			Press(game, "Menu_Main_News_Ball");
+			game.TapOn("Menu_Main_News_Ball");
 			Assert.True(game.Shows("First news"));
 			Assert.True(game.Shows("Second news"));
-			Press(game, "Menu_Main_Store");
+			game.TapOn("Menu_Main_Store");
 			Assert.True(game.Shows("Menu_Main_Background"));
 
-			Press(game, "Menu_Main_News_Ball");
+			game.TapOn("Menu_Main_News_Ball");
 			Assert.False(game.Shows("First news"));
 
 			game.Restart();
@@ -156,9 +149,9 @@ public class MenuTests
 		using (GameRun game = new GameRun())
 		{
 			ToSettings(game);
-			Press(game, "Settings_Music_On");
+			game.TapOn("Settings_Music_On");
 			Assert.True(game.Printed("sound stop Menu"));
-			Press(game, "Settings_Effects_On");
+			game.TapOn("Settings_Effects_On");
 
 			game.Restart();
 			ToSettings(game);
@@ -166,9 +159,9 @@ public class MenuTests
 			Assert.True(game.Shows(" [Settings_Effects_Off]"));
 			Assert.False(game.Printed("sound play"));
 
-			Press(game, "Settings_Music_Off");
+			game.TapOn("Settings_Music_Off");
 			Assert.True(game.Printed("sound play Menu"));
-			Press(game, "Settings_Effects_Off");
+			game.TapOn("Settings_Effects_Off");
 			game.Restart();
 			ToSettings(game);
 			Assert.True(game.Printed("sound play Menu"));
@@ -188,7 +181,7 @@ public class MenuTests
 			game.Data.m_shop.m_items[item].m_owned = 1;
 			game.Data.m_player.m_coins = 500;
 			game.Data.SavePrefs(false);
-			Press(game, "Menu_Main_Settings");
+			game.TapOn("Menu_Main_Settings");
 
 			game.TapOn(Text(game, 44));
 			Assert.True(game.Shows(Text(game, 0)));
@@ -219,7 +212,7 @@ public class MenuTests
 			int first = game.Data.m_player.m_language;
 			for (int k = 1; k <= 9; k++)
 			{
-				Press(game, "Settings_Button_Language");
+				game.TapOn("Settings_Button_Language");
 				List<string> texts = game.Data.m_languages[(first + k) % 8].m_texts;
 				Assert.True(game.Shows(texts[47]), texts[47]);
 				Assert.True(game.Shows(texts[44]), texts[44]);
@@ -252,7 +245,7 @@ public class MenuTests
 			game.TapOn(Text(game, 40));
 			Assert.False(game.Shows(Text(game, 77)));
 
-			Press(game, "Button_Back", 0.0f);
+			game.TapOn("Button_Back", 0.0f);
 			Assert.True(ThroughFade("Menu_Main_Background"));
 		}
 	}
@@ -278,9 +271,9 @@ public class MenuTests
 			int gone = xs.FindIndex(System.Math.Max(left, 0), float.IsNaN);
 			Assert.True(left > 0 && xs[0] > 320.0f && gone > left && xs.Skip(gone).Any(x => x > 320.0f), string.Join(" ", xs));
 
-			Press(game, "Credits_Button_Web");
+			game.TapOn("Credits_Button_Web");
 			Assert.True(game.Printed("open url " + MB_PersistentData.m_caltabexWeb));
-			Press(game, "Button_Back", 0.0f);
+			game.TapOn("Button_Back", 0.0f);
 			Assert.True(ThroughFade("Settings_Background"));
 		}
 	}
@@ -299,7 +292,7 @@ public class MenuTests
 			ToMain(game);
 			game.Wait(1.0f);
 			Assert.True(game.Shows("3"));
-			Press(game, "Menu_Main_News_Ball");
+			game.TapOn("Menu_Main_News_Ball");
 			Assert.True(game.Shows("Three"));
 			Assert.False(game.Shows("Four"));
 		}
@@ -324,7 +317,7 @@ public class MenuTests
 				game.Restart();
 				ToSettings(game);
 				Assert.True(game.Shows("ID: "));
-				Press(game, "Button_Back");
+				game.TapOn("Button_Back");
 				Assert.False(game.Shows(" [Menu_Main_News_Ball]"));
 			}
 			finally
