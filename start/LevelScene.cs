@@ -343,7 +343,8 @@ public static class LevelScene
 				{
 					// Out from the column and back, or round a flat triangle (the wheels are only
 					// 10 further apart than their rides reach).
-					float dx = (i % 4 == 1) ? 50.0f : -50.0f;
+					// Wheel 2 moves away from the wall at its right.
+					float dx = (i % 4 == 1) ? -50.0f : 50.0f;
 					w.m_translationSpeed = 40;
 					w.m_movingLoop = ((world + level) % 2 == 0) ? WheelMove.MB_WheelMoveLoopBack : WheelMove.MB_WheelMoveLoopContinue;
 					Marker(o.transform, 1, 0.0f, 0.0f);
