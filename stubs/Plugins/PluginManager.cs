@@ -11,6 +11,15 @@ public class PluginManager<T> : MonoBehaviour where T : PluginManager<T>
 	private static List<Action>	m_sent = new List<Action>();		//	Answers sent since this manager's last Update.
 	private static List<Action>	m_ready = new List<Action>();		//	Answers raised on this manager's next Update.
 
+	/// <summary>
+	/// A new manager (a new game) starts with no answer left from an earlier one.
+	/// </summary>
+	public void Awake()
+	{
+		m_sent.Clear();
+		m_ready.Clear();
+	}
+
 	protected static void Answer(Action answer)
 	{
 		m_sent.Add(answer);

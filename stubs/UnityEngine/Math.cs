@@ -31,7 +31,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -249,8 +248,7 @@ namespace UnityEngine
 	{
 		internal static System.Random m_random = new System.Random(0);
 
-		// Unity: a float in [min, max] and an int in [min, max).
+		// Unity: a float in [min, max].
 		public static float Range(float min, float max) { return min + (float)m_random.NextDouble() * (max - min); }
-		public static int Range(int min, int max) { return max > min ? m_random.Next(min, max) : min; }
 	}
 }

@@ -218,8 +218,6 @@ namespace UnityEngine
 		// Unity 3's RotateAround(axis, angle): a turn about a world axis through the object's position.
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
 
-		public int childCount { get { return m_children.Count; } }
-
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 	}
 }

@@ -110,7 +110,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 		public Vector3 impactForceSum { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public class FixedJoint : Component
@@ -231,8 +230,8 @@ namespace UnityEngine
 			float into = Vector3.Dot(v, n);
 			Vector3 impulse = into < 0 ? -into * n * (body != null ? body.mass : 1.0f) : Vector3.zero;
 			string message = enter ? "OnCollisionEnter" : "OnCollisionExit";
-			Collision toA = new Collision { gameObject = b.gameObject, relativeVelocity = v, impactForceSum = impulse, contacts = new[] { new ContactPoint { point = a.WorldCenter, normal = n } } };
-			Collision toB = new Collision { gameObject = a.gameObject, relativeVelocity = -v, impactForceSum = -impulse, contacts = new[] { new ContactPoint { point = a.WorldCenter, normal = normal } } };
+			Collision toA = new Collision { gameObject = b.gameObject, impactForceSum = impulse, contacts = new[] { new ContactPoint { point = a.WorldCenter, normal = n } } };
+			Collision toB = new Collision { gameObject = a.gameObject, impactForceSum = -impulse, contacts = new[] { new ContactPoint { point = a.WorldCenter, normal = normal } } };
 			return () => { Engine.SendToObject(a.gameObject, message, toA); Engine.SendToObject(b.gameObject, message, toB); };
 		}
 
