@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using GameServerStub;
 
 /// <summary>
 /// The scenes that Unity would load, "Menus", "FirstTime" and "World_WW_LL", built as the game's own
@@ -47,10 +48,10 @@ public static class Scenes
 		data.m_applicationLite = m_lite;
 		data.m_restart = false;
 
-		root.AddComponent<MB_PlayerID>().m_urlGetPlayerId = m_serverUrl + "playerid";
+		root.AddComponent<MB_PlayerID>().m_urlGetPlayerId = m_serverUrl + GameServer.PlayerIdPath;
 		MB_LeaderBoard leaderBoard = root.AddComponent<MB_LeaderBoard>();
-		leaderBoard.m_urlSendPlayer = m_serverUrl + "send";
-		leaderBoard.m_urlGetLeaderBoard = m_serverUrl + "leaderboard";
+		leaderBoard.m_urlSendPlayer = m_serverUrl + GameServer.SendPlayerPath;
+		leaderBoard.m_urlGetLeaderBoard = m_serverUrl + GameServer.LeaderBoardPath;
 
 		MB_Tutorial tutorial = root.AddComponent<MB_Tutorial>();
 		tutorial.m_depth = -2;
@@ -71,7 +72,7 @@ public static class Scenes
 		root.AddComponent<MB_TapJoy>();
 		root.AddComponent<MB_Kiip>();
 		root.AddComponent<MB_GameCenter>();
-		root.AddComponent<MB_EtCaetera>().m_newsXml = m_serverUrl + "news?lang=all";
+		root.AddComponent<MB_EtCaetera>().m_newsXml = m_serverUrl + GameServer.NewsPath;
 		root.AddComponent<AudioSource>();
 
 		Make.Object("SoundButton", root.transform).AddComponent<AudioSource>();

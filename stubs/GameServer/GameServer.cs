@@ -46,10 +46,16 @@ namespace GameServerStub
 
 		// The game's URL fields: MB_PlayerID.m_urlGetPlayerId, MB_LeaderBoard.m_urlSendPlayer and
 		// m_urlGetLeaderBoard, MB_EtCaetera.m_newsXml (the game appends "&alias=", so it holds a query).
-		public string	PlayerIdUrl { get { return Url + "playerid"; } }
-		public string	SendPlayerUrl { get { return Url + "send"; } }
-		public string	LeaderBoardUrl { get { return Url + "leaderboard"; } }
-		public string	NewsUrl { get { return Url + "news?lang=all"; } }
+		// The paths, after the server's base URL (the start joins them to the one a setting names).
+		public const string	PlayerIdPath = "playerid";
+		public const string	SendPlayerPath = "send";
+		public const string	LeaderBoardPath = "leaderboard";
+		public const string	NewsPath = "news?lang=all";
+
+		public string	PlayerIdUrl { get { return Url + PlayerIdPath; } }
+		public string	SendPlayerUrl { get { return Url + SendPlayerPath; } }
+		public string	LeaderBoardUrl { get { return Url + LeaderBoardPath; } }
+		public string	NewsUrl { get { return Url + NewsPath; } }
 
 		/// <summary>
 		/// port 0 picks a free loopback port; newsFile may be null or missing (no news).
