@@ -97,12 +97,12 @@ public class MB_Menu_Main : MonoBehaviour
 					MB_PersistentData.m_instance.GetEtCaetera().ClearPushMessages();
 				}
 			}
-			// The icon and count show while the new-news counter is above zero, but the number
-			// drawn is the message count.
+			// The icon and count show while the new-news counter is above zero, and the number
+			// drawn is that counter.
 			if (MB_PersistentData.m_instance.GetEtCaetera().GetNewsNewNb()>0) {
 				GUI.DrawTexture(Utility_Misc.UpdateDimension(m_popupItemIcon.m_position), m_popupItemIcon.m_texture);
 				Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupNb), 
-				                      string.Empty+l_messages.Count, 
+				                      string.Empty+MB_PersistentData.m_instance.GetEtCaetera().GetNewsNewNb(), 
 				                      m_menu.m_style01, 
 				                      false, 0, 0, Color.white, Color.black, TextAnchor.MiddleCenter);
 			}

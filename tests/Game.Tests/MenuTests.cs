@@ -139,6 +139,17 @@ public class MenuTests
 			game.Wait(1.0f);
 			Assert.True(game.Shows(" [Menu_Main_News_Ball]"));
 			Assert.False(game.Shows("Menu_Main_News_Count"));
+
+			// One more news: the ball counts only that one, the popup lists all three.
+			File.AppendAllLines(news, new[] { "Third news" });
+			game.Restart();
+			ToMain(game);
+			game.Wait(1.0f);
+			Assert.True(game.Shows("1"));
+			Assert.False(game.Shows("3"));
+			game.TapOn("Menu_Main_News_Ball");
+			Assert.True(game.Shows("First news"));
+			Assert.True(game.Shows("Third news"));
 		}
 		File.Delete(news);
 	}
