@@ -485,7 +485,8 @@ public static class LevelScene
 		w.m_slowY = (int)(WaterHeight / 2.0f) + 300;
 		BoxCollider box = o.AddComponent<BoxCollider>();
 		box.isTrigger = true;
-		box.size = new Vector3(2000.0f, WaterHeight, 100.0f);
+		// Wide enough to meet any throw: under 2000 a second sideways, for under 5 s down from the finish.
+		box.size = new Vector3(20000.0f, WaterHeight, 100.0f);
 		Sound(o, "Water");
 
 		for (int i = 0; i < 5; i++)

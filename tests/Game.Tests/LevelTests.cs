@@ -136,6 +136,20 @@ public class LevelTests
 			game.Wait(1.5f);
 			Assert.True(game.Shows("GameOver") && game.Printed("sound play GameOver"));
 			Assert.False(game.Data.m_playingData.m_win);
+
+			// The fourth jump leaves mobile wheel 4 sideways, out past the column: the water still meets the fall.
+			game.Restart("World_01_02");
+			game.Wait(2.2f);
+			for (int i = 0; i < 3; i++)
+			{
+				Jump();
+				game.Wait(3.6f);
+			}
+			Jump();
+			Assert.True(Until(() => Game.GetState() == GameState.MB_GameStateEnd, 10.0f));
+			Assert.True(Math.Abs(Body.x) > 1000.0f && game.Printed("sound play Water"));
+			game.Wait(4.0f);
+			Assert.True(game.Shows("GameOver") && game.Printed("sound play GameOver"));
 		}
 	}
 
