@@ -191,7 +191,7 @@ public class MB_Character : MonoBehaviour {
 		renderer.material.SetTexture("_MainTex", textureCharacter);
 		// Blink shows the sprite on odd periods only: with m_blinkPerSec 1, timer 0.5 hides it and
 		// 1.5 shows it.
-		if(m_blink == false || ((int)(m_blinkTimer / m_blinkPerSec) & 1) == 1)
+		if(m_blink == false || ((int)(m_blinkTimer * m_blinkPerSec) & 1) == 1)
 			renderer.enabled = true;
 		else
 			renderer.enabled = false;
@@ -717,16 +717,16 @@ public class MB_Character : MonoBehaviour {
 				MB_PersistentData.m_instance.PlaySound(bonus.GetComponent<AudioSource>(), true);
 				// disable bonus
 				bonus.gameObject.SetActiveRecursively(false);
-			}
 			
-			// stat
-			switch(bonus.m_type) {
-			case MB_Bonus.MB_BonusType.MB_BonusTypeTime:
-				MB_PersistentData.m_instance.m_player.m_usedBonusTime++;
-				break;
-			case MB_Bonus.MB_BonusType.MB_BonusTypeShield:
-				MB_PersistentData.m_instance.m_player.m_usedBonusShield++;
-				break;
+				// stat
+				switch(bonus.m_type) {
+				case MB_Bonus.MB_BonusType.MB_BonusTypeTime:
+					MB_PersistentData.m_instance.m_player.m_usedBonusTime++;
+					break;
+				case MB_Bonus.MB_BonusType.MB_BonusTypeShield:
+					MB_PersistentData.m_instance.m_player.m_usedBonusShield++;
+					break;
+				}
 			}
 		}
 	}

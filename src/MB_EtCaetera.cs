@@ -250,6 +250,9 @@ public class MB_EtCaetera : MonoBehaviour
 		WWW		www = new WWW( str + "&alias=" + MB_PersistentData.m_instance.m_player.m_id ) ;
 		yield return www ;
 		
+		if ( www.error != null )
+			yield break ;
+		
 		m_messagesId.Clear() ;
 		m_messages.Clear() ;
 		

@@ -145,7 +145,7 @@ public class MB_LeaderBoard : MonoBehaviour
 		string	hash = Utility_Misc.Md5Sum( score.ToString() + "<SALT_1>" + cups.ToString() + "<SALT_2>" + code + "<SALT_3>" + name + "<SALT_4>" + platform ) ;
 	
 		// Send
-		StartCoroutine( SendDBPlayer( m_urlSendPlayer + "?code=" + code + "&name=" + name + "&score=" + score + "&cups=" + cups + "&platform=" + platform + "&hash=" + hash + "&version=" + MB_PersistentData.m_instance.m_version.Replace( " ", "" ) ) ) ;
+		StartCoroutine( SendDBPlayer( m_urlSendPlayer + "?code=" + code + "&name=" + WWW.EscapeURL( name ) + "&score=" + score + "&cups=" + cups + "&platform=" + platform + "&hash=" + hash + "&version=" + MB_PersistentData.m_instance.m_version.Replace( " ", "" ) ) ) ;
 		
 		// Send to game center too
 	    MB_PersistentData.m_instance.GetGameCenter().SendScore( score ) ;

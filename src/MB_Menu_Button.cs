@@ -80,11 +80,11 @@ public class MB_Menu_Button
 
 		m_rotationAngle += m_rotationSpeed * Time.deltaTime;
 
-		if(m_angle >= +360.0f)
-			m_angle -= +360.0f;
+		if(m_rotationAngle >= +360.0f)
+			m_rotationAngle -= +360.0f;
 		
-		if(m_angle <= -360.0f)
-			m_angle += +360.0f;
+		if(m_rotationAngle <= -360.0f)
+			m_rotationAngle += +360.0f;
 
 		// ----- //
 		

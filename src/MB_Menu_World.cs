@@ -336,13 +336,13 @@ public class MB_Menu_World : MonoBehaviour
 
 		for(int firstPass = 0; firstPass < 2; firstPass++)
 		{
-			// Each photo starts one unit left of the previous, shifted by the scroll, so the
+			// Each photo starts one unit right of the previous, shifted by the scroll, so the
 			// current world sits at x 0.
-			position.x = m_scrollOffset * m_scrollOffsetUnit;
+			position.x = -m_scrollOffset * m_scrollOffsetUnit;
 			for(int i = 0; i < MB_PersistentData.m_instance.m_worlds.Length+1; i++)
 			{
 				OnGUIPhoto(position, i, firstPass == 0);
-				position.x -= m_scrollOffsetUnit;
+				position.x += m_scrollOffsetUnit;
 			}
 		}
 		

@@ -1402,10 +1402,10 @@ public class MB_PersistentData : MonoBehaviour
 		if ((GetAchievementsUnlockedNb() >= m_achievements.Length - 1)) {UnlockAchievement(0);}
 
 		// All characters owned except last one
-		if (GetCharacter() == 6) {UnlockAchievement(32);}
+		if (CharactersOwned() >= 7) {UnlockAchievement(32);}
 		
 		// Last character owned
-		if (GetCharacter() == 7) {UnlockAchievement(38);}
+		if (AreAllCharactersOwned()) {UnlockAchievement(38);}
 
 		// Collector by filling all stars
 		if (WorldGetglobalCoins(5) >= WorldGetglobalCoinsMax(5)) {UnlockAchievement(33);}

@@ -37,7 +37,7 @@ public class MB_PlayerID : MonoBehaviour {
 		yield return www;
 		ReadXML(www.text);
 
-		// The code is saved only after the confirm request has completed, and nothing is saved
+		// The code is saved only after the confirm request has succeeded, and nothing is saved
 		// when no code came back.
 		if(m_playerId.Length > 0)
 		{
@@ -45,8 +45,11 @@ public class MB_PlayerID : MonoBehaviour {
 
 			yield return www;
 
-			MB_PersistentData.m_instance.m_player.m_id = m_playerId;
-			MB_PersistentData.m_instance.SavePrefs (false);
+			if(www.error == null)
+			{
+				MB_PersistentData.m_instance.m_player.m_id = m_playerId;
+				MB_PersistentData.m_instance.SavePrefs (false);
+			}
 		}
 	}
 

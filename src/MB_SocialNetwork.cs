@@ -41,6 +41,8 @@ public class MB_SocialNetwork : MonoBehaviour
 	private int				m_faceBookRetryNb = 0;
 	private int				m_twitterRetryNb = 0;
 
+	private bool			m_handlersAdded = false;				//	True if Start attached the static event handlers.
+
 	private string			m_str = string.Empty;
 	private string			m_strAppName = string.Empty;
 	private string			m_strCaption = string.Empty;
@@ -59,6 +61,7 @@ public class MB_SocialNetwork : MonoBehaviour
 		{
 			m_faceBook.AddComponent<FacebookAndroidManager>();
 			m_twitter.AddComponent<TwitterAndroidManager>();
+			m_handlersAdded = true;
 		
 			FacebookAndroidManager.authDidSucceedEvent += AuthDidSucceedEvent;
 			FacebookAndroidManager.authDidFailEvent += AuthDidFailEvent;
@@ -76,9 +79,9 @@ public class MB_SocialNetwork : MonoBehaviour
 
 	public void OnDestroy()		//--------------------------------------------------------  OnDestroy ( )
 	{
-		// Handlers are removed under the same ownership test used in Start, so a copy never
-		// unhooks the owner's handlers.
-		if(MB_PersistentData.m_instance == GetComponent<MB_PersistentData>())
+		// Handlers are removed only if Start attached them, so a copy never unhooks the owner's
+		// handlers.
+		if(m_handlersAdded)
 		{
 			FacebookAndroidManager.authDidSucceedEvent -= AuthDidSucceedEvent;
 			FacebookAndroidManager.authDidFailEvent -= AuthDidFailEvent;

@@ -165,8 +165,8 @@ public class MB_Wall : MonoBehaviour
 				index0 = m_wayIndex;
 				index1 = m_wayIndex + 1;
 				// Only continuous loops link the last waypoint back to the first; back-and-forth
-				// turns around instead.
-				if(index1 == m_positions.Count && m_movingLoop == MB_WallMove.MB_WallMoveLoopContinue)
+				// turns around before it, unless a lone waypoint links to itself.
+				if(index1 == m_positions.Count)
 				{
 					index1 = 0;
 				}
@@ -184,10 +184,11 @@ public class MB_Wall : MonoBehaviour
 					transform.position = new Vector3(pos1.x,pos1.y,transform.position.z);
 					m_wayIndex++;
 					// Reaching the last waypoint flips direction in back-and-forth mode; in loop
-					// mode the index only wraps after the closing segment back to 0 is done.
+					// mode, or on a lone waypoint, the index only wraps after the closing segment
+					// back to 0 is done.
 					if(m_wayIndex >= m_positionsFixed.Count -1)
 					{
-						if(m_movingLoop == MB_WallMove.MB_WallMoveLoopContinue)
+						if(m_movingLoop == MB_WallMove.MB_WallMoveLoopContinue || m_positions.Count == 1)
 						{
 							if(m_wayIndex >= m_positions.Count)
 							{

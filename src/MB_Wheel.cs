@@ -204,7 +204,8 @@ public class MB_Wheel : MonoBehaviour
 			{
 				index0 = m_wayIndex;
 				index1 = m_wayIndex + 1;
-				if(index1 == m_positions.Count && m_movingLoop == MB_WheelMove.MB_WheelMoveLoopContinue)
+				// A lone waypoint links to itself in back-and-forth mode too.
+				if(index1 == m_positions.Count)
 				{
 					index1 = 0;
 				}
@@ -221,7 +222,7 @@ public class MB_Wheel : MonoBehaviour
 					m_wayIndex++;
 					if(m_wayIndex >= m_positionsFixed.Count -1)
 					{
-						if(m_movingLoop == MB_WheelMove.MB_WheelMoveLoopContinue)
+						if(m_movingLoop == MB_WheelMove.MB_WheelMoveLoopContinue || m_positions.Count == 1)
 						{
 							if(m_wayIndex >= m_positions.Count)
 							{
@@ -487,12 +488,13 @@ public class MB_Wheel : MonoBehaviour
 	{
 		if(m_wheelTimer != null)
 		{
-			// Kept upright so the number does not spin with the wheel.
+			// Kept upright so the number does not spin with the wheel. The strip holds the glyphs 0 to
+			// 9, so a count above 9 shows 9.
 			m_wheelTimer.transform.up = Vector3.up;
 			m_wheelTimer.renderer.enabled = on;
 			m_wheelTimer.renderer.material.SetColor("_Color",color);
 			m_wheelTimer.renderer.material.SetTextureScale("_MainTex",new Vector2(0.1f,1));
-			m_wheelTimer.renderer.material.SetTextureOffset("_MainTex",new Vector2(val*0.1f,0));
+			m_wheelTimer.renderer.material.SetTextureOffset("_MainTex",new Vector2(Mathf.Min(val,9)*0.1f,0));
 		}
 	}
 	#endregion

@@ -124,7 +124,7 @@ public class MB_Window : MonoBehaviour
 			m_scrollIcon.m_position.y = m_scrollBack.m_position.y ;
 			
 			if ( yMin > 0.0f )
-				m_scrollIcon.m_position.y -= ( ( m_scrollOffset * ( m_scrollBack.m_position.height - m_scrollIcon.m_position.height ) ) / yMin ) ;
+				m_scrollIcon.m_position.y -= ( ( m_scrollOffset * ( m_scrollBack.m_position.height - m_scrollIcon.m_position.height ) ) / ( yMin + m_deltaY ) ) ;
 				
 			GUI.DrawTexture( Utility_Misc.UpdateDimension( m_scrollIcon.m_position ), m_scrollIcon.m_texture ) ;
 		}

@@ -115,10 +115,10 @@ public static class MenuScreens
 		world.m_cursorDecalX = (480.0f - 60.0f) / (worlds - 1);
 
 		// The carousel: one page a world and the trailing page, one screen width plus the gap
-		// apart. Page i lies at (offset - i) pages, so the next world comes in from the left. The
-		// speed is negative so that the photos follow the finger (Start multiplies it by 1.8).
+		// apart. Page i lies at (i - offset) pages, so the next world comes in from the right. A
+		// drag of one page moves one world (Start multiplies the speed by 1.8).
 		world.m_photoDeltaX = PhotoDeltaX;
-		world.m_scrollSpeedPhoto = -1.0f / ((Utility_Misc.m_screenRect.width + PhotoDeltaX) * 1.8f);
+		world.m_scrollSpeedPhoto = 1.0f / ((Utility_Misc.m_screenRect.width + PhotoDeltaX) * 1.8f);
 		world.m_photoWindow = new Rect(0, 230, 640, 460);
 		world.m_light = Make.Picture("Menu_World_Light", 0, 220, 640, 60);
 		world.m_photoBackgrounds = new MB_Menu_Texture[worlds + 1];

@@ -154,11 +154,13 @@ namespace UnityEngine
 		public static void UnloadUnusedAssets() { }
 	}
 
-	// A real HTTP GET of its URL; its body as text, empty on failure.
+	// A real HTTP GET of its URL; its body as text, empty on failure (a network error or a status
+	// other than success), whose reason is then in error (null on success).
 	public class WWW
 	{
 		static readonly HttpClient m_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<string> m_request;
+		string m_error;
 
 		public WWW(string url)
 		{
@@ -166,15 +168,18 @@ namespace UnityEngine
 			m_request = Fetch(url);
 		}
 
-		static async Task<string> Fetch(string url)
+		async Task<string> Fetch(string url)
 		{
 			try { return await m_client.GetStringAsync(url).ConfigureAwait(false); }
-			catch (Exception) { return string.Empty; }
+			catch (Exception e) { m_error = e.Message; return string.Empty; }
 		}
+
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 
 		public string url { get; private set; }
 		public bool isDone { get { return m_request.IsCompleted; } }
 		public string text { get { Wait(); return m_request.Result; } }
+		public string error { get { Wait(); return m_error; } }
 
 		internal void Wait() { m_request.Wait(); }
 	}

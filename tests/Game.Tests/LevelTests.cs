@@ -187,6 +187,16 @@ public class LevelTests
 			Assert.Equal(new[] { 1, 2, 1, 2, 1 }, Visits(7.5f)[0].Take(5));
 			game.Restart("World_01_04");
 			Assert.Equal(new[] { 1, 2, 3, 1 }, Visits(11.0f)[1]);
+
+			// A lone marker, back and forth: wheel 2, then wall 2, stays on it.
+			game.Restart("World_01_07");
+			Utility_Misc.FindChildByName(GameObject.Find("Wheel_02").transform, "Position_02").name = "Marker";
+			Assert.Equal(new[] { 1 }, Visits(3.0f)[0]);
+			Assert.False(game.Printed("error MB_Wheel"));
+			game.Restart("World_01_02");
+			Utility_Misc.FindChildByName(GameObject.Find("Wall_02").transform, "Position_02").name = "Marker";
+			Assert.Equal(new[] { 1 }, Visits(3.0f)[1]);
+			Assert.False(game.Printed("error MB_Wall"));
 		}
 	}
 

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -150,6 +153,13 @@ public class MenuTests
 			game.TapOn("Menu_Main_News_Ball");
 			Assert.True(game.Shows("First news"));
 			Assert.True(game.Shows("Third news"));
+
+			// The server gone, the main menu shown again keeps them.
+			game.TapOn("Menu_Main_News_Ball");
+			game.Server.Stop();
+			game.TapOn("Menu_Main_Settings");
+			game.TapOn("Button_Back");
+			Assert.True(game.Shows(" [Menu_Main_News_Ball]"));
 		}
 		File.Delete(news);
 	}
@@ -310,7 +320,8 @@ public class MenuTests
 		File.Delete(news);
 	}
 
-	// No news: no ball. No server: no ball and no id, asked again at the next start.
+	// No news: no ball. No server, or one that fails the id's confirmation: no ball and no id,
+	// asked again at the next start.
 	[Fact]
 	public void WithoutNewsOrServerThereIsNoBallAndTheIdWaitsForTheServer()
 	{
@@ -333,6 +344,38 @@ public class MenuTests
 			}
 			finally
 			{
+				Scenes.m_serverUrl = url;
+			}
+
+			// A server that gives a code but fails its confirmation: no id either.
+			HttpListener failing = new HttpListener();
+			bool confirmAsked = false;
+			Scenes.m_serverUrl = "http://127.0.0.1:" + GameServerStub.GameServer.FreePort() + "/";
+			failing.Prefixes.Add(Scenes.m_serverUrl);
+			failing.Start();
+			Task.Run(() =>
+			{
+				while (true)
+				{
+					HttpListenerContext c = failing.GetContext();
+					string action = c.Request.QueryString["action"];
+					confirmAsked |= action == "confirm";
+					c.Response.StatusCode = action == "get" ? 200 : 500;
+					byte[] body = Encoding.UTF8.GetBytes(action == "get" ? "<code>777777</code>" : "500");
+					c.Response.OutputStream.Write(body, 0, body.Length);
+					c.Response.Close();
+				}
+			});
+			try
+			{
+				game.Restart();
+				ToSettings(game);
+				Assert.True(confirmAsked);
+				Assert.True(game.Shows("ID: ") && game.Data.m_player.m_id.Length == 0);
+			}
+			finally
+			{
+				failing.Close();
 				Scenes.m_serverUrl = url;
 			}
 

@@ -277,7 +277,11 @@ public class ResultTests
 		using (GameRun game = new GameRun("World_01_01"))
 		{
 			string name = "R" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
+			// The end of the run sends the saved name, which the field has not filtered yet, whole.
+			Progress(game, d => d.m_player.m_name = "Ann & " + name);
 			Win(game);
+			string sent = new HttpClient().GetStringAsync(game.Server.LeaderBoardUrl + "?start=0").Result;
+			Assert.Contains("<name>Ann &amp; " + name + "</name>", sent);
 			Player.Type(321, 280, name);
 			game.Wait(0.2f);
 			Assert.True(game.Shows("Score submitted!"));
@@ -380,13 +384,13 @@ public class ResultTests
 			Assert.Empty(Listed(d));
 
 			// Everything: every cup, 50 of each bonus, 100 fragile and 500 standard wheels,
-			// character 7 worn, then a run at the last level of each world.
+			// seven characters owned, then a run at the last level of each world.
 			foreach (var w in d.m_worlds) foreach (var l in w.m_levels) { l.m_time = 1.0f; l.m_stars = l.m_starsNb; }
 			p.m_usedBonusTime = p.m_usedBonusSpeed = p.m_usedBonusShield = 50;
 			p.m_usedWheelsFragile = 100;
 			p.m_usedWheelsStandard = 500;
 			List<Item> characters = d.GetShopItems(ItemType.MB_TypePlayers);
-			d.EquipShopItem(characters[6], characters);
+			foreach (Item c in characters.Take(7)) c.m_owned = 1;
 			var all = new List<int>();
 			for (int w = 0; w < d.m_worlds.Length; w++)
 			{
@@ -395,8 +399,8 @@ public class ResultTests
 			}
 			Assert.Equal(Enumerable.Range(1, 39).Except(new[] { 38, 3, 14, 18, 20, 22, 24, 26 }), all.OrderBy(i => i));
 
-			// The last character worn, then every other achievement unlocked.
-			d.EquipShopItem(characters[7], characters);
+			// The last character owned, then every other achievement unlocked.
+			characters[7].m_owned = 1;
 			Save(game, 9, true, 0, 1.0f, 6);
 			Assert.Equal(new[] { 38 }, Listed(d));
 			Save(game, 9, true, 0, 1.0f, 6);

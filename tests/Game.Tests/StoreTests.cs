@@ -186,7 +186,7 @@ public class StoreTests
 			game.Wait(5.0f);
 			game.Tap(320, 525);
 			game.Wait(1.0f);
-			Player.Drag(100, 400, 450, 0);
+			Player.Drag(540, 400, -450, 0);
 			game.Wait(2.0f);
 			game.Tap(320, 805);
 			Assert.Equal("World 2", Label(NameX, NameY));

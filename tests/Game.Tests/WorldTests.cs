@@ -16,10 +16,10 @@ public class WorldTests
 		game.TapOn("Play");
 	}
 
-	// Dragging right over the photos brings the next world.
+	// Dragging left over the photos brings the next world.
 	static void NextWorld(GameRun game)
 	{
-		Player.Drag(100, 400, 400, 0);
+		Player.Drag(540, 400, -400, 0);
 		game.Wait(1.0f);
 	}
 
@@ -59,14 +59,17 @@ public class WorldTests
 			Assert.True(game.Shows("Cups"));
 			Assert.Contains(Rects("0"), r => r.y == 62);
 
-			NextWorld(game);
+			// The photos follow the finger: world 2's name comes in from the right by the drag.
+			Player.Drag(540, 400, -400, 0);
+			Assert.Equal(420, game.Control("Menu_World_Name_02").Rect.x, 1);
+			game.Wait(1.0f);
 			// Settled on world 2: its locked photo in place, its padlock and the 6 cups it needs.
 			Assert.Equal(90, game.Control("Menu_World_Photo_Locked").Rect.x);
 			Assert.True(game.Shows("Menu_World_Name_02") && game.Shows("Menu_World_Lock") && game.Shows("6"));
 			Assert.NotNull(Button("Menu_World_Go"));
 
 			// A short drag settles back on the same world.
-			Player.Drag(100, 400, 150, 0);
+			Player.Drag(540, 400, -150, 0);
 			game.Wait(1.0f);
 			Assert.Equal(140, game.Control("Menu_World_Name_02").Rect.x);
 
@@ -91,7 +94,7 @@ public class WorldTests
 			Assert.False(game.Shows("Menu_World_Popup"));
 			Assert.True(Button("Menu_World_Go").Enabled);
 
-			Player.Drag(500, 400, -400, 0);
+			Player.Drag(140, 400, 400, 0);
 			game.Wait(1.0f);
 			game.Tap(320, 420);
 			Assert.True(game.Shows("Level 1") && game.Shows("0/30"));
