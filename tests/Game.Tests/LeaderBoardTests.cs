@@ -5,7 +5,7 @@ using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
-// The leaderboard and achievements screens (#10), with the server stand-in (#3) holding players.
+// The leaderboard and achievements screens, with the server stand-in holding players.
 public class LeaderBoardTests
 {
 	static readonly HttpClient s_http = new HttpClient();

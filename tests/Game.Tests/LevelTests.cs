@@ -7,7 +7,7 @@ using Xunit;
 
 using GameState = MB_Game.MB_GameState;
 
-// Playing a level (#8) on the levels of start/LevelScene.cs: wheels 280 apart in a column, the
+// Playing a level on the levels of start/LevelScene.cs: wheels 280 apart in a column, the
 // character riding 120 from their centres, play from 2 s after the start. A tap at 320,700 jumps;
 // HUD buttons: bonus 432,50, restart 512,50, pause 592,50.
 public class LevelTests

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-// The intro, main menu, news, settings and credits (#6). Buttons are pressed by their texture,
+// The intro, main menu, news, settings and credits. Buttons are pressed by their texture,
 // the buttons sharing a texture by their text in the player's language.
 public class MenuTests
 {

@@ -8,7 +8,7 @@ using Xunit;
 using Item = MB_PersistentData.MB_ShopItem;
 using ItemType = MB_PersistentData.MB_ShopItemType;
 
-// The results screen, saving a run, achievements and saved progress (#9), by playing World_01_01
+// The results screen, saving a run, achievements and saved progress, by playing World_01_01
 // (goal 30 s, 5 stars, coin goal 3). Results layout (start/LevelScene.cs): time/goal/coins/score
 // labels at x 250, y 400/460/520/580; cups at x 540; name field (206, 250, 230, 60).
 public class ResultTests

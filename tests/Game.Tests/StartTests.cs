@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The start (#5) and the data the game loads (#4).
+// The start and the data the game loads.
 public class StartTests
 {
 	[Fact]

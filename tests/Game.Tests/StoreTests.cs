@@ -4,7 +4,7 @@ using Xunit;
 
 using ItemType = MB_PersistentData.MB_ShopItemType;
 
-// The store, the paid products and the lite edition's ads (#11).
+// The store, the paid products and the lite edition's ads.
 public class StoreTests
 {
 	// Layout points (start/MenuWindows.cs: store; start/MenuScreens.cs: main, world, level; start/LevelScene.cs: HUD).

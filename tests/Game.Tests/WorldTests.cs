@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// World select, buying a world, the level list, the world intro and LoadLevel's locked levels (#7).
+// World select, buying a world, the level list, the world intro and LoadLevel's locked levels.
 // Layout (start/MenuScreens.cs): the go button covers the photo (90, 250, 460, 340), the world's
 // buy button is (170, 760, 300, 90), back is (20, 20, 100, 100); level items are 260x110, level 1
 // at (50, 790), level 2 at (330, 790), level 3 at (330, 655). The HUD's restart is (480, 18, 64, 64).
