@@ -37,8 +37,8 @@ public class MB_Animation : MonoBehaviour
 		}
 		
 		Vector2	size = new Vector2( 1.0f / m_tileX, 1.0f / m_tileY ) ;
-		int		tileX = ( int )( frame % m_tileX ) ;
-		int		tileY = ( int )( frame / m_tileX ) ;
+		int		tileX = frame % m_tileX ;
+		int		tileY = frame / m_tileX ;
 		Vector2	offset = new Vector2( tileX * size.x, 1.0f - size.y - ( tileY * size.y ) ) ;
 		
 		offset += m_deltaCorrection ;

@@ -10,17 +10,17 @@ public class MB_Character : MonoBehaviour {
 	}
 
 	// Force
-	public float m_gravity = (float)200.0f;		// particle gravity
-	public float m_radiusAdd = (float)20.0f;	// add distance of wheel radius
+	public float m_gravity = 200.0f;		// particle gravity
+	public float m_radiusAdd = 20.0f;	// add distance of wheel radius
 
 	// Jumping
-	public float m_jumpSpeed = (float)200.0f;	// jump speed if character on wheel
+	public float m_jumpSpeed = 200.0f;	// jump speed if character on wheel
 	public Vector2 m_jumpStandard;				// jump speed if character jump from standard wall
 	public Vector2 m_jumpStuck;					// jump speed if character jump from stuck wall
 	
 	// Blink
-	public float m_blinkTimerMax = (float)2.0f;	// blink timer for immortal bonus
-	public float m_blinkPerSec = (float)1.0f;	// blink frequency
+	public float m_blinkTimerMax = 2.0f;	// blink timer for immortal bonus
+	public float m_blinkPerSec = 1.0f;	// blink frequency
 
 	// Sliding
 	public float m_slideFactor;					// factor of sliding force
@@ -55,7 +55,7 @@ public class MB_Character : MonoBehaviour {
 	
 	// Wall influence cache things
 	MB_Wall m_wall = null;						// wall contact
-	float m_wallTimer = (float)0.0f;			// timer for disabling
+	float m_wallTimer = 0.0f;			// timer for disabling
 	bool m_wallDisabling = false;				// true if we are disabling sliding or stuck
 	Vector3 m_wallForceCollision = Vector3.zero;	// cache for wall force
 	Vector3 m_wallForceSliding = Vector3.zero;		// cache for wall sliding force
@@ -166,7 +166,7 @@ public class MB_Character : MonoBehaviour {
 			case MB_Wall.MB_WallType.MB_WallTypeSliding:
 				// Below this threshold the sliding force is taken as vertical, so the facing comes
 				// from the collision force instead.
-				if(Mathf.Abs(m_wallForceSliding.x) > 0.100000001f)
+				if(Mathf.Abs(m_wallForceSliding.x) > 0.1f)
 					textureCharacter = m_wallForceSliding.x < 0.0f ? m_textureLeft : m_textureRight;
 				else
 					textureCharacter = m_wallForceCollision.x < 0.0f ? m_textureLeft : m_textureRight;
@@ -221,7 +221,7 @@ public class MB_Character : MonoBehaviour {
 		// compute angle
 		Vector3 forceDirection = (transform.position - m_wheel.transform.position);
 
-		forceDirection.z = (float)0.0f;
+		forceDirection.z = 0.0f;
 		forceDirection = forceDirection.normalized * m_wheel.GetRadius();
 		// The angle is measured from the wheel's up axis, so it keeps the character's spot fixed
 		// while the wheel rotates.
@@ -230,7 +230,7 @@ public class MB_Character : MonoBehaviour {
 		// is it a correct area ?
 		if(m_wheel.IsAcceptedOnWheel(m_wheelAngle) == false && IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypeShield) < 0) {
 			// no so we must lose with stop
-			m_body.AddForce(-m_body.velocity * (float)2.0f * MB_PersistentData.m_instance.m_physicsFactor, ForceMode.Impulse);
+			m_body.AddForce(-m_body.velocity * 2.0f * MB_PersistentData.m_instance.m_physicsFactor, ForceMode.Impulse);
 			return;
 		}
 
@@ -268,11 +268,11 @@ public class MB_Character : MonoBehaviour {
 		if(Mathf.Abs(norm.x) < 0.2f) {
 			// up or down
 			if(norm.y < 0.0f) {
-				force.x = -m_jumpStuck.x / (float)2.0f * (force.x >= 0.0f ? 1.0f : -1.0f);
+				force.x = -m_jumpStuck.x / 2.0f * (force.x >= 0.0f ? 1.0f : -1.0f);
 				force.y = -m_jumpStuck.y;
 			}
 			else {
-				force.x = -m_jumpStuck.x / (float)2.0f * (force.x >= 0.0f ? 1.0f : -1.0f);
+				force.x = -m_jumpStuck.x / 2.0f * (force.x >= 0.0f ? 1.0f : -1.0f);
 				force.y = m_jumpStuck.y;
 			}
 		}
@@ -308,7 +308,7 @@ public class MB_Character : MonoBehaviour {
 		// find perpendicular factor
 		norm_right.x = norm.y;
 		norm_right.y = -norm.x;
-		norm_right.z = (float)0.0f;
+		norm_right.z = 0.0f;
 
 		// must be at left (corner, motion at left)
 		if(norm_right.y >= 0.0f)
@@ -323,7 +323,7 @@ public class MB_Character : MonoBehaviour {
 		// invert check the intensity for left or right
 		if(Mathf.Abs(norm_right.y) <= 0.2f) {
 			if(m_body.velocity.x > 0.0f)
-				force *= -(float)1.0f;
+				force *= -1.0f;
 		}
 
 		return force;
@@ -337,7 +337,7 @@ public class MB_Character : MonoBehaviour {
 		position.z = transform.position.z;
 		transform.position = position;
 		position = transform.position - m_wheel.transform.position;
-		position.z = (float)0.0f;
+		position.z = 0.0f;
 		transform.rotation = Quaternion.FromToRotation(Vector3.up, position);
 	}
 
@@ -348,7 +348,7 @@ public class MB_Character : MonoBehaviour {
 
 		// compute jumping direction
 		m_jumpDirection = transform.position - m_wheel.transform.position;
-		m_jumpDirection.z = (float)0.0f;
+		m_jumpDirection.z = 0.0f;
 		m_jumpDirection.Normalize();
 		// reset rotation
 		transform.up = Vector3.up;
@@ -379,7 +379,7 @@ public class MB_Character : MonoBehaviour {
 			m_wall.GetComponent<FixedJoint>().connectedBody = null;
 		
 		// strong falling speed
-		m_body.AddForce(-Vector3.up * (rotation ? 100.0f : (float)1600.0f) * MB_PersistentData.m_instance.m_physicsFactor, ForceMode.Impulse);
+		m_body.AddForce(-Vector3.up * (rotation ? 100.0f : 1600.0f) * MB_PersistentData.m_instance.m_physicsFactor, ForceMode.Impulse);
 		// cancel angular velocity
 		m_body.angularVelocity = Vector3.zero;
 		// unlock physics constraint
@@ -439,7 +439,7 @@ public class MB_Character : MonoBehaviour {
 		
 		if(disable) {
 			m_wall = wall;
-			m_wallTimer = (float)0.0f;
+			m_wallTimer = 0.0f;
 		}
 		
 		// A zero force adds no impulse.
@@ -543,7 +543,7 @@ public class MB_Character : MonoBehaviour {
 						// reject sliding force
 						force = -m_body.velocity + m_wallForceCollision;
 						m_wallDisabling = true;
-						m_wallTimer = (float)0.0f;
+						m_wallTimer = 0.0f;
 					}
 					else
 						force = -m_body.velocity + m_wallForceSliding;
@@ -556,7 +556,7 @@ public class MB_Character : MonoBehaviour {
 						// apply impulse
 						force = m_wallForceCollision;
 						m_wallDisabling = true;
-						m_wallTimer = (float)0.0f;
+						m_wallTimer = 0.0f;
 						
 						// play sound
 						MB_PersistentData.m_instance.PlaySound(m_wall.GetComponent<AudioSource>(), true);
@@ -570,7 +570,7 @@ public class MB_Character : MonoBehaviour {
 						// apply impulse
 						force = m_wallForceCollision;
 						m_wallDisabling = true;
-						m_wallTimer = (float)0.0f;
+						m_wallTimer = 0.0f;
 					}
 					break;
 				}
@@ -579,7 +579,7 @@ public class MB_Character : MonoBehaviour {
 			}
 		}
 		else
-			m_wallTimer = (float)0.0f;
+			m_wallTimer = 0.0f;
 	}
 
 	// update motion
@@ -645,12 +645,12 @@ public class MB_Character : MonoBehaviour {
 			if(m_blink) {
 				m_blinkTimer += Time.deltaTime;
 				if(m_blinkTimer >= m_blinkTimerMax) {
-					m_blinkTimer = (float)0.0f;
+					m_blinkTimer = 0.0f;
 					m_blink = false;
 				}
 			}
 			else
-				m_blinkTimer = (float)0.0f;
+				m_blinkTimer = 0.0f;
 		}
 		
 		SetTexture();

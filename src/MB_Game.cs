@@ -84,7 +84,7 @@ public class MB_Game : MonoBehaviour
 
         // Sets the orthographic half-height so the view is 640 units wide; on 320x480 this is
         // 640/320*240 = 480.
-        Camera.mainCamera.orthographicSize = (float)640 / Screen.width * (Screen.height / 2);
+        Camera.mainCamera.orthographicSize = 640.0f / Screen.width * (Screen.height / 2);
 
         // World index is zero based while the sound name is one based with two digits, so world 0
         // plays "World_01".
@@ -209,12 +209,12 @@ public class MB_Game : MonoBehaviour
 
     public MB_Character GetCharacter()
     {
-        return m_character as MB_Character;
+        return m_character;
     }
 
     public MB_Water GetWater()
     {
-        return m_water as MB_Water;
+        return m_water;
     }
 
     public MB_Game_Hud GetHud()

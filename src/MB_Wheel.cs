@@ -444,7 +444,7 @@ public class MB_Wheel : MonoBehaviour
 	public void OnTriggerExit (Collider other)
 	{
 		// Only counts exits after the PreStart state, so setup contacts cost no lives.
-		if((int)m_game.GetState() > (int)MB_Game.MB_GameState.MB_GameStatePreStart)
+		if(m_game.GetState() > MB_Game.MB_GameState.MB_GameStatePreStart)
 		{
 			MB_Character perso = other.gameObject.GetComponent<MB_Character>();
 			if(perso != null)
