@@ -67,15 +67,15 @@ public class MB_FirstTime : MonoBehaviour
 
 	public void	ResetLanguage()
 	{
-		string	str = string.Empty ;
+		string	languageFolder = string.Empty ;
 
-		string	strExt = MB_PersistentData.m_instance.m_languages[ MB_PersistentData.m_instance.m_player.m_language ].m_language ;
-		if ( strExt == "_Us" )
-			strExt = "_En" ;
-		if ( strExt == "_Ru" )
-			str = "Languages/_Ru/" ;
+		string	localisation = MB_PersistentData.m_instance.m_languages[ MB_PersistentData.m_instance.m_player.m_language ].m_language ;
+		if ( localisation == "_Us" )
+			localisation = "_En" ;
+		if ( localisation == "_Ru" )
+			languageFolder = "Languages/_Ru/" ;
 		
-		m_style01.font = Resources.Load( "Fonts/" + str + m_style01.font.name ) as Font ;
+		m_style01.font = Resources.Load( "Fonts/" + languageFolder + m_style01.font.name ) as Font ;
 	}
 
 	public void	Update()

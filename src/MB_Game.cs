@@ -116,7 +116,7 @@ public class MB_Game : MonoBehaviour
         string localisation = MB_PersistentData.m_instance.m_languages[MB_PersistentData.m_instance.m_player.m_language].m_language;
         // Keeps the raw code, since "_Us" is remapped to "_En" below and the results screen
         // receives both.
-        string localisation1 = localisation;
+        string localisationReal = localisation;
         if (localisation == "_Us")
         {
             localisation = "_En";
@@ -131,7 +131,7 @@ public class MB_Game : MonoBehaviour
         m_hud.m_style02.font = Resources.Load("Fonts/" + languageFolder + m_hud.m_style02.font.name) as Font;
         MB_PersistentData.m_instance.GetTutorial().m_style01.font = Resources.Load("Fonts/" + languageFolder + MB_PersistentData.m_instance.GetTutorial().m_style01.font.name) as Font;
 
-        m_results.ResetLanguage(localisation, localisation1);
+        m_results.ResetLanguage(localisation, localisationReal);
 
         // Frees fonts that the reloads above left unreferenced.
         Resources.UnloadUnusedAssets();

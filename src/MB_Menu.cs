@@ -335,29 +335,29 @@ public class MB_Menu : MonoBehaviour
 
 	public void				ResetLanguage						()
 	{
-		string l = string.Empty;
+		string languageFolder = string.Empty;
 		// The player's language index must be in range of m_languages.
-		string s = MB_PersistentData.m_instance.m_languages[MB_PersistentData.m_instance.m_player.m_language].m_language;
+		string localisation = MB_PersistentData.m_instance.m_languages[MB_PersistentData.m_instance.m_player.m_language].m_language;
 		
-		string p = s;
+		string localisationReal = localisation;
 
-		// The "_Us" language uses the "_En" settings, while p keeps the raw value.
-		if(s == "_Us")
-			s = "_En";
+		// The "_Us" language uses the "_En" settings, while localisationReal keeps the raw value.
+		if(localisation == "_Us")
+			localisation = "_En";
 		
 		// Only "_Ru" loads fonts from a language subfolder; for example "Fonts/Languages/_Ru/"
 		// plus the current font name.
-		if(s == "_Ru")
-			l = "Languages/_Ru/";
+		if(localisation == "_Ru")
+			languageFolder = "Languages/_Ru/";
 
 		// Resources.Load returns null if no font of that name exists in the folder, leaving the
 		// style with no font.
-		m_style01.font = Resources.Load("Fonts/" + l + m_style01.font.name) as Font;
-		m_style02.font = Resources.Load("Fonts/" + l + m_style02.font.name) as Font;
-		m_style03.font = Resources.Load("Fonts/" + l + m_style03.font.name) as Font;
-		m_style04.font = Resources.Load("Fonts/" + l + m_style04.font.name) as Font;
+		m_style01.font = Resources.Load("Fonts/" + languageFolder + m_style01.font.name) as Font;
+		m_style02.font = Resources.Load("Fonts/" + languageFolder + m_style02.font.name) as Font;
+		m_style03.font = Resources.Load("Fonts/" + languageFolder + m_style03.font.name) as Font;
+		m_style04.font = Resources.Load("Fonts/" + languageFolder + m_style04.font.name) as Font;
 
-		Find<MB_Menu_Settings>().ResetLanguage(s, p);
+		Find<MB_Menu_Settings>().ResetLanguage(localisation, localisationReal);
 
 		Resources.UnloadUnusedAssets();
 	}
