@@ -344,7 +344,7 @@ public class MB_Game_Result : MonoBehaviour {
 		GUI.depth=m_depth;
 		
 		//draws background (with screen computation such that the background size fit with the screen size)
-		Rect rpostex=new Rect(0,0,0,0);
+		Rect stampRect=new Rect(0,0,0,0);
 		//aniamte timer at the end
 		int displayPoints=0;
 		int scorePoints=0;
@@ -383,11 +383,11 @@ public class MB_Game_Result : MonoBehaviour {
 					{
 						//the size augmentation is (100%-200%) factor - then 0
 						float factor=1.0f+((m_timers[3]-m_timer)/(m_timers[3]-m_timers[2]));
-						rpostex.width=factor*m_stamp.m_position.width;
-						rpostex.height=factor*m_stamp.m_position.height;
+						stampRect.width=factor*m_stamp.m_position.width;
+						stampRect.height=factor*m_stamp.m_position.height;
 						//central in source rect
-						rpostex.x=m_stamp.m_position.x+((m_stamp.m_position.width-rpostex.width)/2);
-						rpostex.y=m_stamp.m_position.y+((m_stamp.m_position.height-rpostex.height)/2);
+						stampRect.x=m_stamp.m_position.x+((m_stamp.m_position.width-stampRect.width)/2);
+						stampRect.y=m_stamp.m_position.y+((m_stamp.m_position.height-stampRect.height)/2);
 						// The flag makes the stamp sound start only once per results screen, not
 						// on every OnGUI call.
 						if(m_stampSoundPlayed==false)
@@ -399,7 +399,7 @@ public class MB_Game_Result : MonoBehaviour {
 						}
 					}
 					else
-						rpostex=new Rect(m_stamp.m_position);
+						stampRect=new Rect(m_stamp.m_position);
 				}
 			}
 		}
@@ -471,8 +471,8 @@ public class MB_Game_Result : MonoBehaviour {
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_coinsText),MB_PersistentData.m_instance.GetText(13),m_styleHud01,true,2,2,Color.white,Color.black,TextAnchor.MiddleLeft,Vector3.one);
 		// Coin goal for the third cup, as a percentage of the level's stars; e.g. 60% of 25 stars
 		// gives 60*25/100=15 with integer division.
-		int btips=MB_PersistentData.m_instance.m_worlds[m_displayWorld].m_percentCups[2]*((MB_PersistentData.m_instance.m_worlds[m_displayWorld]).m_levels[m_displayLevel]).m_starsNb/100;
-		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_coins),boardPoints+"/"+btips,
+		int coinsGoal=MB_PersistentData.m_instance.m_worlds[m_displayWorld].m_percentCups[2]*((MB_PersistentData.m_instance.m_worlds[m_displayWorld]).m_levels[m_displayLevel]).m_starsNb/100;
+		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_coins),boardPoints+"/"+coinsGoal,
 							  m_styleHud01,true,2,2,(MB_PersistentData.m_instance.m_playingData.m_win==true)?new Color(0.27f,0.88f,0.0f):Color.red,Color.black,TextAnchor.MiddleLeft,Vector3.one);
 		//player score result
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_scoreText),MB_PersistentData.m_instance.GetText(14),
@@ -484,10 +484,10 @@ public class MB_Game_Result : MonoBehaviour {
 		if(MB_PersistentData.m_instance.m_playingData.m_scoreBest==true)
 		{
 			//rotate
-			int a=(int)(Time.time*1000);
+			int milliseconds=(int)(Time.time*1000);
 			// Bit 7 of the millisecond clock flips every 128 ms, rocking the stamp between +10 and
 			// -10 degrees.
-			Utility_Misc.DrawTextureRotation(rpostex,new Rect(0,0,0,0),10*(((a&128)==128)?1:-1),m_stamp.m_texture);		
+			Utility_Misc.DrawTextureRotation(stampRect,new Rect(0,0,0,0),10*(((milliseconds&128)==128)?1:-1),m_stamp.m_texture);		
 		}
 		//cups | use different light according to user results
 		if(MB_PersistentData.m_instance.m_playingData.m_win==true)
@@ -499,7 +499,7 @@ public class MB_Game_Result : MonoBehaviour {
 			if(MB_PersistentData.m_instance.m_playingData.m_time<=MB_PersistentData.m_instance.m_worlds[m_displayWorld].m_levels[m_displayLevel].m_timeMax)
 				GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[1]),m_cupOnItem);
 			//coins
-			if(m_displayCoins>=btips)
+			if(m_displayCoins>=coinsGoal)
 				GUI.DrawTexture(Utility_Misc.UpdateDimension(m_cups[2]),m_cupOnItem);
 		}
 		//facebook share
@@ -537,9 +537,9 @@ public class MB_Game_Result : MonoBehaviour {
 		{
 			// The next world and level are worked out each frame from the current indexes, not the
 			// displayed ones.
-			int nexti=MB_PersistentData.m_instance.m_world;
-			int nextj=MB_PersistentData.m_instance.m_level;
-			MB_PersistentData.m_instance.GetNextWorldLevel(ref nexti,ref nextj);
+			int nextWorld=MB_PersistentData.m_instance.m_world;
+			int nextLevel=MB_PersistentData.m_instance.m_level;
+			MB_PersistentData.m_instance.GetNextWorldLevel(ref nextWorld,ref nextLevel);
 			if(m_next.GuiButton(Utility_Misc.UpdateDimension(m_next.m_position),string.Empty,m_next.m_style,!bvisible))
 			{
 				// The main camera is turned off before the next level loads.
@@ -550,7 +550,7 @@ public class MB_Game_Result : MonoBehaviour {
 				//request a new first time
 				MB_PersistentData.m_instance.m_firstTime=true;
 				//change level
-				MB_PersistentData.m_instance.LoadLevel(nexti,nextj);
+				MB_PersistentData.m_instance.LoadLevel(nextWorld,nextLevel);
 			}
 		}
 		//draw achievements
