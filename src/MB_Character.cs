@@ -486,16 +486,16 @@ public class MB_Character : MonoBehaviour {
 	public void UpdateBonuses() {
 		// The ad bonus state is sampled before and after expiry so the ad is shown only on the
 		// frame it expires.
-		bool m1 = IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypePub) >= 0;
-		bool m2;
+		bool pubBefore = IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypePub) >= 0;
+		bool pubAfter;
 		// update bonuses
 		for(int i = m_bonuses.Count - 1; i >= 0; i--) {
 			if(m_bonuses[i].UpdateMe() == true) {
 				m_bonuses.Remove(m_bonuses[i]);
 			}
 		}
-		m2 = IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypePub) >= 0;
-		if(m1 == true && m2 == false)
+		pubAfter = IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypePub) >= 0;
+		if(pubBefore == true && pubAfter == false)
 			MB_PersistentData.m_instance.GetTapJoy().DisplayAd();
 		
 		// display shield bonus active

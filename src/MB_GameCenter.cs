@@ -143,10 +143,10 @@ public class MB_GameCenter : MonoBehaviour
 		}
 	}
 
-	public void	OnGUIDisplay( bool leadearBoard )
+	public void	OnGUIDisplay( bool leaderBoard )
 	{
 #if UNITY_IPHONE
-		if ( leadearBoard == true )
+		if ( leaderBoard == true )
 		{
 			if ( GUI.Button( new Rect( 256, 16, 64, 64 ), "LB" ) == true )
 			    GameCenterBinding.showLeaderboardWithTimeScope( GameCenterLeaderboardTimeScope.AllTime ) ;

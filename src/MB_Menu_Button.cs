@@ -74,7 +74,7 @@ public class MB_Menu_Button
 		Texture2D back;
 		Texture2D active;
 		
-		bool aux = false;
+		bool pressed = false;
 
 		// ----- //
 
@@ -255,7 +255,7 @@ public class MB_Menu_Button
 				m_timerClick = 0.0f;
 				m_angle = 0.0f;
 				
-				aux = true;
+				pressed = true;
 			}
 		}
 		else
@@ -270,6 +270,6 @@ public class MB_Menu_Button
 			}
 		}
 
-		return aux;
+		return pressed;
 	}
 }

@@ -74,7 +74,7 @@ public class MB_Menu_Settings : MonoBehaviour
 	{
 		// The shared style's wordWrap is forced on only for the popup text and then put back,
 		// because other screens draw with the same style object.
-		bool wordWrap2 = m_menu.m_style01.wordWrap;
+		bool wordWrap = m_menu.m_style01.wordWrap;
 		
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect), m_popupTransparent);
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_popupBackground.m_position), m_popupBackground.m_texture);
@@ -82,7 +82,7 @@ public class MB_Menu_Settings : MonoBehaviour
 		
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupText), MB_PersistentData.m_instance.GetText(!m_popupEnabledRestore ? 0 : 77), m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 		
-		m_menu.m_style01.wordWrap = wordWrap2;
+		m_menu.m_style01.wordWrap = wordWrap;
 
 		if(m_popupEnabledRestore == false)
 		{
@@ -120,10 +120,10 @@ public class MB_Menu_Settings : MonoBehaviour
 		
 		// Picks the wheel animation frame from elapsed time; with 10 fps and 8 frames, at 2.35 s
 		// the frame is (int)23.5 % 8 = 7. m_wheels must not be empty or the modulo throws.
-		int tmpInt = (int)((Time.time * m_wheelLeftFps)) % m_menu.m_wheels.Length;
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_wheelLeft), m_menu.m_wheels[tmpInt]);
-		tmpInt = (int)((Time.time * m_wheelRightFps)) % m_menu.m_wheels.Length;
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_wheelRight), m_menu.m_wheels[tmpInt]);
+		int frame = (int)((Time.time * m_wheelLeftFps)) % m_menu.m_wheels.Length;
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_wheelLeft), m_menu.m_wheels[frame]);
+		frame = (int)((Time.time * m_wheelRightFps)) % m_menu.m_wheels.Length;
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_wheelRight), m_menu.m_wheels[frame]);
 		
 		// While a popup is open every control below is disabled, so only the popup, drawn after
 		// GUI.enabled is restored, accepts input.
@@ -132,9 +132,9 @@ public class MB_Menu_Settings : MonoBehaviour
 		// GUIStyleState is a class, so styleState aliases the style's normal state and the
 		// assignment below changes the button's look directly.
 		GUIStyleState styleState = m_sound.m_style.normal;
-		Texture2D tmpTexture = MB_PersistentData.m_instance.m_settings.m_sound ? m_buttonsoundOn : m_buttonsoundOff;
-		m_sound.m_style.active.background = tmpTexture;
-		styleState.background = tmpTexture;	
+		Texture2D texture = MB_PersistentData.m_instance.m_settings.m_sound ? m_buttonsoundOn : m_buttonsoundOff;
+		m_sound.m_style.active.background = texture;
+		styleState.background = texture;	
 		
 		if(m_sound.GuiButton(Utility_Misc.UpdateDimension(m_sound.m_position), "", m_sound.m_style))
 		{
@@ -154,9 +154,9 @@ public class MB_Menu_Settings : MonoBehaviour
 		
 		
 		styleState = m_soundFx.m_style.normal;
-		tmpTexture = MB_PersistentData.m_instance.m_settings.m_soundFx ? m_buttonsoundFxOn : m_buttonsoundFxOff;
-		m_soundFx.m_style.active.background = tmpTexture;
-		styleState.background = tmpTexture;	
+		texture = MB_PersistentData.m_instance.m_settings.m_soundFx ? m_buttonsoundFxOn : m_buttonsoundFxOff;
+		m_soundFx.m_style.active.background = texture;
+		styleState.background = texture;	
 		
 		if(m_soundFx.GuiButton(Utility_Misc.UpdateDimension(m_soundFx.m_position), "", m_soundFx.m_style))
 		{
@@ -236,7 +236,7 @@ public class MB_Menu_Settings : MonoBehaviour
 	/// </summary>
 	public void ResetLanguage(string lang, string lreal)
 	{	
-		string tmpPath = "Bitmaps/Menus/Settings/Languages/" + lreal + "/";
-		m_flag.m_texture = (Resources.Load(tmpPath + m_flag.m_texture.name) as Texture2D);
+		string path = "Bitmaps/Menus/Settings/Languages/" + lreal + "/";
+		m_flag.m_texture = (Resources.Load(path + m_flag.m_texture.name) as Texture2D);
 	}
 }

@@ -94,22 +94,22 @@ public class MB_Menu_Store : MonoBehaviour
 	/// </summary>
 	public void OnGUIPopup(bool all)
 	{
-		bool wordWrap2 = m_menu.m_style01.wordWrap;
+		bool wordWrap = m_menu.m_style01.wordWrap;
 		
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect), m_popupTransparent);
 		
-		Rect tmpPos;
+		Rect rect;
 		
 		if(all == true)
 		{
-			tmpPos = new Rect(m_popupBackground.m_position);
+			rect = new Rect(m_popupBackground.m_position);
 		}
 		else
 		{
-			tmpPos = new Rect(m_popupBackgroundBonus);
+			rect = new Rect(m_popupBackgroundBonus);
 		}
 		
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(tmpPos), m_popupBackground.m_texture);
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(rect), m_popupBackground.m_texture);
 		m_menu.m_style01.wordWrap = true;
 		
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupText), MB_PersistentData.m_instance.GetText(1), m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one);
@@ -119,7 +119,7 @@ public class MB_Menu_Store : MonoBehaviour
 			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupTextOk), MB_PersistentData.m_instance.GetText(29), m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 		}
 			
-		m_menu.m_style01.wordWrap = wordWrap2;
+		m_menu.m_style01.wordWrap = wordWrap;
 		
 		if(m_popupOk.GuiButton(Utility_Misc.UpdateDimension(m_popupOk.m_position), "" + MB_PersistentData.m_instance.GetText(40), m_popupOk.m_style, false, m_menu.m_style01))
 		{			
@@ -153,14 +153,14 @@ public class MB_Menu_Store : MonoBehaviour
 		// The active state is aliased and receives the same texture as normal, so the tab keeps
 		// one look while pressed.
 		GUIStyleState styleState = m_style01.active;
-		Texture2D tmpTexture = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers ? m_charactersTextureOn : m_charactersTextureOff;
-		m_style01.normal.background = tmpTexture;
-		styleState.background = tmpTexture;
+		Texture2D texture = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers ? m_charactersTextureOn : m_charactersTextureOff;
+		m_style01.normal.background = texture;
+		styleState.background = texture;
 		
 		// A toggle reports its new value; the list is reloaded and the index reset only when the
 		// tab actually changes, not on every frame it stays selected.
-		bool tmpBool1 = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonPlayers), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers, "" + MB_PersistentData.m_instance.GetText(35), m_style01);
-		if(tmpBool1 == true)
+		bool selected = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonPlayers), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypePlayers, "" + MB_PersistentData.m_instance.GetText(35), m_style01);
+		if(selected == true)
 		{
 			if(m_buttonsState != MB_PersistentData.MB_ShopItemType.MB_TypePlayers)
 			{
@@ -172,12 +172,12 @@ public class MB_Menu_Store : MonoBehaviour
 		}
 		
 		styleState = m_style01.active;
-		tmpTexture = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus ? m_bonusTextureOn : m_bonusTextureOff;
-		m_style01.normal.background = tmpTexture;
-		styleState.background = tmpTexture;
+		texture = m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus ? m_bonusTextureOn : m_bonusTextureOff;
+		m_style01.normal.background = texture;
+		styleState.background = texture;
 		
-		tmpBool1 = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonBonus), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus, "" + MB_PersistentData.m_instance.GetText(36), m_style01);
-		if(tmpBool1 == true)
+		selected = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonBonus), m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus, "" + MB_PersistentData.m_instance.GetText(36), m_style01);
+		if(selected == true)
 		{
 			if(m_buttonsState != MB_PersistentData.MB_ShopItemType.MB_TypeBonus)
 			{
@@ -198,13 +198,13 @@ public class MB_Menu_Store : MonoBehaviour
 		// rectangles than there are bonus items.
 		for(int i = 0; i < m_bonuses.Length; i++)
 		{
-			Rect tmpPos = new Rect(m_bonuses[i]);
+			Rect rect = new Rect(m_bonuses[i]);
 			
 			MB_PersistentData.MB_ShopItem bonus = MB_PersistentData.m_instance.GetShopItem(i, MB_PersistentData.MB_ShopItemType.MB_TypeBonus);
-			GUI.DrawTexture(Utility_Misc.UpdateDimension(tmpPos), bonus.m_icon);
+			GUI.DrawTexture(Utility_Misc.UpdateDimension(rect), bonus.m_icon);
 			// The owned count is drawn one icon width plus 15 units to the left of its icon.
-			tmpPos.x -= tmpPos.width + 15.0f;
-			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(tmpPos), "" + bonus.m_owned, m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleRight, Vector3.one);
+			rect.x -= rect.width + 15.0f;
+			Utility_Misc.DrawText(Utility_Misc.UpdateDimension(rect), "" + bonus.m_owned, m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleRight, Vector3.one);
 		}
 		
 		MB_Menu_Store.MB_StoreItemState itemState = MB_Menu_Store.MB_StoreItemState.MB_StateNone;
@@ -236,10 +236,10 @@ public class MB_Menu_Store : MonoBehaviour
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_backStore.m_position), m_backStore.m_texture);
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_itemName), "" + MB_PersistentData.m_instance.GetText(m_items[m_itemIndex].m_nameIndex), m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one);
 		
-		bool wordWrap2 = m_menu.m_style02.wordWrap;
+		bool wordWrap = m_menu.m_style02.wordWrap;
 		m_menu.m_style02.wordWrap = true;
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_itemDescription), description, m_menu.m_style02, true, 2, 2, Color.white, Color.black, TextAnchor.UpperCenter, Vector3.one);
-		m_menu.m_style02.wordWrap = wordWrap2;
+		m_menu.m_style02.wordWrap = wordWrap;
 		
 		Rect position = new Rect(m_itemImage);
 		// Centres the item image at its native pixel size inside m_itemImage; a 100-wide image in
@@ -323,8 +323,8 @@ public class MB_Menu_Store : MonoBehaviour
 			GUI.Label(Utility_Misc.UpdateDimension(m_buttonBuy.m_position), "" + MB_PersistentData.m_instance.GetText(39), m_menu.m_style01);			
 		}
 		
-		int tmpInt = (int)((Time.time * m_wheelRightFps)) % m_menu.m_wheels.Length;
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_wheelRight), m_menu.m_wheels[tmpInt]);
+		int frame = (int)((Time.time * m_wheelRightFps)) % m_menu.m_wheels.Length;
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_wheelRight), m_menu.m_wheels[frame]);
 		
 		// The arrows appear only when a neighbour exists, keeping m_itemIndex inside 0 to Count -
 		// 1.
@@ -349,17 +349,17 @@ public class MB_Menu_Store : MonoBehaviour
 					if(m_buttonsState == MB_PersistentData.MB_ShopItemType.MB_TypeBonus)
 					{
 						styleState = m_buttonBuyAll.m_style.normal;
-						tmpTexture = m_buyAllBonuses[(int)(Time.time * m_buyAllCharactersFps) % m_buyAllBonuses.Length];
-						m_buttonBuyAll.m_style.active.background = tmpTexture;
-						styleState.background = tmpTexture;
+						texture = m_buyAllBonuses[(int)(Time.time * m_buyAllCharactersFps) % m_buyAllBonuses.Length];
+						m_buttonBuyAll.m_style.active.background = texture;
+						styleState.background = texture;
 						description = MB_PersistentData.m_instance.GetText(53);
 					}
 					else
 					{
 						styleState = m_buttonBuyAll.m_style.normal;
-						tmpTexture = m_buyAllCharacters[(int)(Time.time * m_buyAllCharactersFps) % m_buyAllCharacters.Length];
-						m_buttonBuyAll.m_style.active.background = tmpTexture;
-						styleState.background = tmpTexture;
+						texture = m_buyAllCharacters[(int)(Time.time * m_buyAllCharactersFps) % m_buyAllCharacters.Length];
+						m_buttonBuyAll.m_style.active.background = texture;
+						styleState.background = texture;
 						description = MB_PersistentData.m_instance.GetText(52);
 					}
 					

@@ -1709,10 +1709,10 @@ public class MB_PersistentData : MonoBehaviour
 	public void ReadXMLLanguage()
 	{
 		int lang = 0;
-		int langi = 0;
+		int shopItem = 0;
 		int achievement = 0;
 		int world = 0;
-		int worldi = 0;
+		int level = 0;
 
 		TextAsset xmlFile = (TextAsset)Resources.Load("Xml/Languages");
 		XMLParser parser = new XMLParser(xmlFile.text);
@@ -1760,24 +1760,24 @@ public class MB_PersistentData : MonoBehaviour
 							{
 								while (parser.Read("SHOP"))
 								{
-									if ((langi < m_shop.m_items.Length) && (parser.isOpeningTag))
+									if ((shopItem < m_shop.m_items.Length) && (parser.isOpeningTag))
 									{
 										switch (parser.tagName.ToUpper())
 										{
 										case "TITLE" : 
 											
 											// Title and description take consecutive slots in the
-											// current language's text list. The running langi
+											// current language's text list. The running shopItem
 											// counter moves on only after DESCRIPTION, so each
 											// TITLE must come before its DESCRIPTION.
-											m_shop.m_items[langi].m_nameIndex = m_languages[lang].m_texts.Count;
+											m_shop.m_items[shopItem].m_nameIndex = m_languages[lang].m_texts.Count;
 											m_languages[lang].m_texts.Add(parser.content);
 											break;
 										case "DESCRIPTION" : 
 											
-											m_shop.m_items[langi].m_descriptionIndex = m_languages[lang].m_texts.Count;
+											m_shop.m_items[shopItem].m_descriptionIndex = m_languages[lang].m_texts.Count;
 											m_languages[lang].m_texts.Add(parser.content);
-											langi++;
+											shopItem++;
 											break;
 										}
 									}
@@ -1825,21 +1825,21 @@ public class MB_PersistentData : MonoBehaviour
 											for ( ; world < m_worlds.Length ; world++)
 											{
 												// Search first level to add
-												for ( ; worldi < m_worlds[world].m_levels.Length ; worldi++)
+												for ( ; level < m_worlds[world].m_levels.Length ; level++)
 												{
-													if (m_worlds[world].m_levels[worldi].m_tutorial.Length > 0)
+													if (m_worlds[world].m_levels[level].m_tutorial.Length > 0)
 													{
 														break;
 													}
 												}
 
 												// If we found something (not out of bound, add tutorial
-												if (worldi < m_worlds[world].m_levels.Length)
+												if (level < m_worlds[world].m_levels.Length)
 												{
 													break;
 												}
 
-												worldi = 0;
+												level = 0;
 											}
 
 											// We found something, add it to list of texts
@@ -1849,15 +1849,15 @@ public class MB_PersistentData : MonoBehaviour
 												// one, so zero stays free to mean "no tutorial"; the
 												// check m_tutorialIndex > 0 in LoadLevel relies on
 												// this offset.
-												m_worlds[world].m_levels[worldi].m_tutorialIndex = m_languages[lang].m_texts.Count + 1;
+												m_worlds[world].m_levels[level].m_tutorialIndex = m_languages[lang].m_texts.Count + 1;
 												m_languages[lang].m_texts.Add(parser.content);
 
 												// Update counter
-												worldi++;
-												if (worldi >= m_worlds[world].m_levels.Length)
+												level++;
+												if (level >= m_worlds[world].m_levels.Length)
 												{
 													world++;
-													worldi = 0;
+													level = 0;
 												}
 											}
 
@@ -1883,9 +1883,9 @@ public class MB_PersistentData : MonoBehaviour
 									}
 
 									achievement = 0;
-									langi = 0;
+									shopItem = 0;
 									world = 0;
-									worldi = 0;
+									level = 0;
 									break;
 								case "TEXT" : 
 									

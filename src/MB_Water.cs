@@ -37,7 +37,7 @@ public class MB_Water : MonoBehaviour
 	
     public void Update ()
     {
-		float mSpeedEnd = m_speedEnd;
+		float speedEnd = m_speedEnd;
 		// The rise pauses entirely while the time bonus is active.
 		if(m_game.IsPlaying() && m_game.GetCharacter().IsBonusActive(MB_Bonus.MB_BonusType.MB_BonusTypeTime) < 0)
 		{
@@ -48,13 +48,13 @@ public class MB_Water : MonoBehaviour
 				// speed: start 10, end 50 gives 30.
 				if(m_game.GetCharacter().transform.position.y - transform.position.y <= m_slowY) 
 				{ 
-					mSpeedEnd = (m_speedStart+m_speedEnd) / 2;
+					speedEnd = (m_speedStart+m_speedEnd) / 2;
 				}
 
 				m_timerSpeed += Time.deltaTime;
 				// Linear ramp over m_timerAccel seconds, clamped to the target; e.g. start 10, end
 				// 50, after half the time 30.
-				m_speed = Mathf.Clamp(m_speedStart + ((mSpeedEnd- m_speedStart) * m_timerSpeed / m_timerAccel),m_speedStart,mSpeedEnd);
+				m_speed = Mathf.Clamp(m_speedStart + ((speedEnd- m_speedStart) * m_timerSpeed / m_timerAccel),m_speedStart,speedEnd);
 				
 				Vector3 nPosition = this.transform.position;
 				nPosition.y += m_speed * Time.deltaTime;
