@@ -461,8 +461,7 @@ public class MB_Character : MonoBehaviour {
 	public bool UpdateBonusDisplay(MB_Bonus.MB_BonusType type) {
 		int n = IsBonusActive(type);
 
-		// n is the same index, so m_bonuses[n] is valid only inside this branch.
-		if(IsBonusActive(type) >= 0) {
+		if(n >= 0) {
 			m_shields[0].renderer.enabled = true;
 			m_shields[0].renderer.material.SetTexture("_MainTex", m_bonuses[n].m_anim01);
 			m_shields[1].renderer.enabled = true;

@@ -296,7 +296,7 @@ public class MB_Game : MonoBehaviour
 
                 case MB_GameState.MB_GameStateEnd:
                     {
-                        if ((MB_PersistentData.m_instance.GetPlayingTotalScore() > MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_score) && (MB_PersistentData.m_instance.GetPlayingTotalScore() > MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_score))
+                        if (MB_PersistentData.m_instance.GetPlayingTotalScore() > MB_PersistentData.m_instance.m_worlds[MB_PersistentData.m_instance.m_world].m_levels[MB_PersistentData.m_instance.m_level].m_score)
                         {
                             MB_PersistentData.m_instance.m_playingData.m_scoreBest = true;
                         }

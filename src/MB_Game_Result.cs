@@ -313,8 +313,7 @@ public class MB_Game_Result : MonoBehaviour {
 		//backgound
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect),m_popupTransparent);
 		//popup dialog
-		Rect rstatusDialb=new Rect(m_popupBackground.m_position);
-		GUI.DrawTexture(Utility_Misc.UpdateDimension(rstatusDialb),m_popupBackground.m_texture);
+		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_popupBackground.m_position),m_popupBackground.m_texture);
 		//show text
 		m_styleHud01.wordWrap=true;
 		Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupText),
@@ -543,8 +542,7 @@ public class MB_Game_Result : MonoBehaviour {
 			if(m_next.GuiButton(Utility_Misc.UpdateDimension(m_next.m_position),string.Empty,m_next.m_style,!bvisible))
 			{
 				// The main camera is turned off before the next level loads.
-				GameObject objCam=Camera.mainCamera.gameObject;
-				objCam.active=false;
+				Camera.mainCamera.gameObject.active=false;
 				//exit result
 				ExitResults();
 				//request a new first time

@@ -204,8 +204,6 @@ public class MB_Menu_Button
 
 		// ----- //
 
-		bool use = true;
-
 		if(m_rotationSpeed != 0.0f)
 		{
 			Utility_Misc.DrawTextureRotation(Utility_Misc.GetDimensionInv(rect), new Rect(0.0f, 0.0f, 0.0f, 0.0f), m_rotationAngle, style.normal.background);
@@ -217,7 +215,7 @@ public class MB_Menu_Button
 
 		// ----- //
 
-		if(GUI.Button(rect, str, style) && blocked == false && use == true)
+		if(GUI.Button(rect, str, style) && blocked == false)
 		{
 			m_clicked = true;
 		}
