@@ -56,8 +56,7 @@ public class MB_Menu_Achievements : MonoBehaviour
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_window.m_position), m_window.m_texture);
 		GUI.DrawTexture(Utility_Misc.UpdateDimension(m_backCoin.m_position), m_backCoin.m_texture);
 
-		// Compares against 0, the first enum value MB_StateAll.
-		m_style01.normal.background = m_buttonsState == 0 ? m_allTextureOn : m_allTextureOff;
+		m_style01.normal.background = m_buttonsState == MB_Menu_Achievements.MB_MenuAchButtonsState.MB_StateAll ? m_allTextureOn : m_allTextureOff;
 		
 		// The font is copied from the menu every frame so it follows size and language changes
 		// made in MB_Menu.

@@ -112,7 +112,7 @@ public class MB_Menu_World : MonoBehaviour
 		bool hit = false;
 		Rect position;
 		// Highest offset equals worlds.Length, the extra page after the last world.
-		float offset = (MB_PersistentData.m_instance.m_worlds.Length+1) - 1;
+		float offsetMax = MB_PersistentData.m_instance.m_worlds.Length;
 		
 		// Check popup
 		if(m_popupEnabled)
@@ -143,7 +143,7 @@ public class MB_Menu_World : MonoBehaviour
 				position = Utility_Misc.GetDimensionInv(position);
                 m_scrollOffset -= position.x * m_scrollSpeedPhoto;
 				if(m_scrollOffset < 0f)    m_scrollOffset = 0f;
-				if(m_scrollOffset > offset) m_scrollOffset = offset;
+				if(m_scrollOffset > offsetMax) m_scrollOffset = offsetMax;
 			}
         }
         else
@@ -163,7 +163,7 @@ public class MB_Menu_World : MonoBehaviour
 			// The world index is updated only once the snap has landed exactly on a whole world.
 			if(m_scrollOffset == scrollCor)	set = true;
 			if(m_scrollOffset < 0f)    m_scrollOffset = 0f;
-			if(m_scrollOffset > offset) m_scrollOffset = offset;
+			if(m_scrollOffset > offsetMax) m_scrollOffset = offsetMax;
 			scrollCor = (int)m_scrollOffset;
             if (m_menu.GetWorldIndex() != scrollCor && set)
                 m_menu.SetWorldIndex(scrollCor);
@@ -203,8 +203,7 @@ public class MB_Menu_World : MonoBehaviour
     bool wordWrap;
     wordWrap = m_menu.m_style01.wordWrap;
     GUI.DrawTexture(Utility_Misc.UpdateDimension(Utility_Misc.m_screenRect), m_popupTransparent);
-    Rect position = new Rect(m_popupBackground.m_position);
-    GUI.DrawTexture(Utility_Misc.UpdateDimension(position), m_popupBackground.m_texture);
+    GUI.DrawTexture(Utility_Misc.UpdateDimension(m_popupBackground.m_position), m_popupBackground.m_texture);
     Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupText01), MB_PersistentData.m_instance.GetText(58), m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one * 1.3f);
     Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupText02), MB_PersistentData.m_instance.GetText(59), m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one * 1.3f);
     Utility_Misc.DrawText(Utility_Misc.UpdateDimension(m_popupText03), MB_PersistentData.m_instance.GetText(60), m_menu.m_style01, true, 2, 2, Color.white, Color.black, TextAnchor.MiddleCenter, Vector3.one * 1.3f);
