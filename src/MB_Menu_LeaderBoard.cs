@@ -147,10 +147,9 @@ public class MB_Menu_LeaderBoard : MonoBehaviour
 			m_menu.SetState(MB_MenuState.MB_MenuStateLeaderBoard, false);
 		}
 
-		GUIStyleState l_styleActive2 = m_style01.active;
 		l_texture = ((m_buttonsState==MB_MenuAchButtonsState.MB_StateAchievements) ? m_achTextureOn : m_achTextureOff);
 		m_style01.normal.background = l_texture;
-		l_styleActive2.background = l_texture;
+		l_styleActive.background = l_texture;
 		l_state = GUI.Toggle(Utility_Misc.UpdateDimension(m_buttonAchievements), (m_buttonsState==MB_MenuAchButtonsState.MB_StateAchievements), string.Empty+MB_PersistentData.m_instance.GetText(43), m_style01);
 		if (l_state && (m_buttonsState!=MB_MenuAchButtonsState.MB_StateAchievements)) {
 			// The fade is set to black here before the screen changes to achievements; the "all"
