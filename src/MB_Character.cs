@@ -10,17 +10,17 @@ public class MB_Character : MonoBehaviour {
 	}
 
 	// Force
-	public float m_gravity = 200.0f;		// particle gravity
-	public float m_radiusAdd = 20.0f;	// add distance of wheel radius
+	public float m_gravity = 200.0f;			// particle gravity
+	public float m_radiusAdd = 20.0f;			// add distance of wheel radius
 
 	// Jumping
-	public float m_jumpSpeed = 200.0f;	// jump speed if character on wheel
+	public float m_jumpSpeed = 200.0f;			// jump speed if character on wheel
 	public Vector2 m_jumpStandard;				// jump speed if character jump from standard wall
 	public Vector2 m_jumpStuck;					// jump speed if character jump from stuck wall
 	
 	// Blink
-	public float m_blinkTimerMax = 2.0f;	// blink timer for immortal bonus
-	public float m_blinkPerSec = 1.0f;	// blink frequency
+	public float m_blinkTimerMax = 2.0f;		// blink timer for immortal bonus
+	public float m_blinkPerSec = 1.0f;			// blink frequency
 
 	// Sliding
 	public float m_slideFactor;					// factor of sliding force
@@ -55,7 +55,7 @@ public class MB_Character : MonoBehaviour {
 	
 	// Wall influence cache things
 	MB_Wall m_wall = null;						// wall contact
-	float m_wallTimer = 0.0f;			// timer for disabling
+	float m_wallTimer = 0.0f;					// timer for disabling
 	bool m_wallDisabling = false;				// true if we are disabling sliding or stuck
 	Vector3 m_wallForceCollision = Vector3.zero;	// cache for wall force
 	Vector3 m_wallForceSliding = Vector3.zero;		// cache for wall sliding force
